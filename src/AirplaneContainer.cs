@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AirplaneContainer
+{
+  public Airplane airplane;
+  public int[] requisites;
+
+}

@@ -1,0 +1,16 @@
+/*
+ * Empty component: its Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class BridgeFragment : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

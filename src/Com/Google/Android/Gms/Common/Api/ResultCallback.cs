@@ -1,0 +1,10 @@
+/*
+ * Callback interface that receives one result of a type constrained to Result.
+ */
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public interface ResultCallback<R> where R : Result
+    {
+        void onResult(R arg_Result_1);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class HitableObject : MonoBehaviour {
+
+  public HitNames hitName;
+  public Transform hitParticle;
+
+  public void Hit(RaycastHit hit){
+    Transform h = Instantiate (hitParticle, hit.point, Quaternion.FromToRotation(Vector3.up,hit.normal))as Transform;
+    h.GetComponent<ParticleEmitter>().Emit();
+  }
+
+  public void Hit(Vector3 pos){
+    Transform h = Instantiate (hitParticle, pos, Quaternion.identity)as Transform;
+    h.GetComponent<ParticleEmitter>().Emit();
+  }
+}

@@ -1,0 +1,18 @@
+/*
+ * An empty component; its Start and Update methods do nothing.
+ */
+using UnityEngine;
+
+
+public class MissionMapNavigation : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

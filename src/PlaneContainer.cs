@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PlaneContainer : MonoBehaviour
+{
+  public Airplane airplane;
+  public int[] requisites;
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ProfileManager : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

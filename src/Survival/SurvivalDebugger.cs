@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Survival
+{
+    public class SurvivalDebugger : MonoBehaviour
+    {
+
+    }
+}

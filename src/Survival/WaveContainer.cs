@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Survival
+{
+    public class WaveContainer : MonoBehaviour
+    {
+        public Wave[] waves;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Survival
+{
+    public class WaveGroup : MonoBehaviour
+    {
+        public WaveContainer[] waveContainers;
+    }
+}

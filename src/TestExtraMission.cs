@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TestExtraMission : MonoBehaviour {
+	
+	public int badge;
+	public int[] mids;
+
+	public int playerID;
+}
