@@ -49,7 +49,7 @@ public class BombAimController : MonoBehaviour
 
 	void FixedUpdate ()
 	{
-        if (AirplaneCombat.Instance.CurrentMissile.type != MissileType.Bomb)
+        if (AirplaneCombat.Instance.CurrentMissile.type != AmmoType.BOMB)
         {
             aimPoint.gameObject.SetActive(false);
             return;

@@ -2,13 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-[Serializable]
-public class Mission{
-	public string campaignID;
-	public string missionID;
-	public string mapName;
-}
-
 public class Campaign : MonoBehaviour{
 	public string id;
 	public List<Mission> missions;

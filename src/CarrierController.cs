@@ -8,7 +8,7 @@ public class CarrierController : MonoBehaviour {
 	private float hitPoints;
 	public float totalPoints = 1000f;
 
-	private Sprite lifeSprite;
+	private SpriteManager.Sprite lifeSprite;
 
 	private float spriteCoefficient = 0.5f;
 

@@ -16,12 +16,12 @@ public enum TargetType
 [System.Serializable]
 public enum AmmoType
 {
-    BOMB,UNGUIDED_MISSILE,GUIDED_MISSILE
+    BOMB,UNGUIDED_MISSILE,GUIDED_MISSILE,ASLROC
 }
 
 public enum MissionType
 {
-    DEFEND,DESTROY,FREEFLIGHT,SURVIVAL
+    DEFEND,DESTROY,FREEFLIGHT,SURVIVAL,FOLLOWALN
 }
 
 public enum LifeStatus

@@ -88,7 +88,7 @@ public class GameController : MonoBehaviour
 
     timer = missionTime;
 
-    if(StateKeeper.Instance.MMControl == MovementMethodControl.Voltear && !StateKeeper.Instance.calibAccelThisSession && !Application.isEditor && !IsTutorial())
+    if(StateKeeper.Instance.MMControl == MovementControl.Accelerometer && !StateKeeper.Instance.calibAccelThisSession && !Application.isEditor && !IsTutorial())
       StartCoroutine("ConfigAccel");
 
     GameObject lightObj = GameObject.Find ("Directional light");

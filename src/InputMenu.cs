@@ -65,7 +65,7 @@ public class InputMenu : MonoBehaviour {
 			StateKeeper.Instance.MusicOn = true;
 
 			AudioSource musicPlayer = FindObjectOfType(typeof(AudioSource)) as AudioSource;
-			musicPlayer.gameObject.SendMessage("MusicPlay");
+			musicPlayer.gameObject.SendMessage("Play");
 		}
 		
 		style = GUI.skin.GetStyle(   !StateKeeper.Instance.MusicOn ? "OnButton" : "OffButton" );
@@ -75,7 +75,7 @@ public class InputMenu : MonoBehaviour {
 			StateKeeper.Instance.MusicOn = false;
 
 			AudioSource musicPlayer = FindObjectOfType(typeof(AudioSource)) as AudioSource;
-			musicPlayer.gameObject.SendMessage("MusicStop");
+			musicPlayer.gameObject.SendMessage("Stop");
 		}
 		GUILayout.EndHorizontal();
 		

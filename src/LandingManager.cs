@@ -133,6 +133,12 @@ public class LandingManager : MonoBehaviour
 	
 	private void CheckArrived()
 	{
+		currWpts++;
+		if(currWpts < totalWpts)
+			return;
+
+		onCleared.Invoke();
+		GameController.Instance.MissionCompleted();
 	}
 
 }

@@ -391,7 +391,6 @@ public class MissionInfo : MonoBehaviour
         if (gameObject.activeInHierarchy && gameObject != null && showingDialog)
         {
             StartCoroutine("CHideDialog");
-            StopCoroutine("CenterOnScreen");
             showingDialog = false;
         }
     }

@@ -35,7 +35,7 @@ public class MoverControllerBKP : MonoBehaviour
 
     private float spriteCoefficient;
 
-    private Sprite joystickSprite;
+    private SpriteManager.Sprite joystickSprite;
 
     public static MoverControllerBKP Instance 
     {

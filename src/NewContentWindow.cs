@@ -81,7 +81,7 @@ public class NewContentWindow : MonoBehaviour {
 		}
 	}
 	
-	protected IEnumerator WaitAndActivate(int waitingTime){
+	protected IEnumerator WaitAndActivate(float waitingTime){
 		yield return new WaitForSeconds(waitingTime + 0.05f);
 		waiting = true;	
 	}

@@ -277,7 +277,7 @@ public class OptionScreen : MonoBehaviour {
     }
 
     void ConfirmAccel() {
-        if (StateKeeper.Instance.MMControl == MovementControl.MouseKeyboard) {
+        if (StateKeeper.Instance.MMControl == MovementControl.GamePad) {
             return;
         }
         ShowCalibration();

@@ -120,7 +120,7 @@ public class ScreenInput : MonoBehaviour
 
 		ammoAmnt.textScale = weapons_btn.width*0.0055f;
 		
-		if(StateKeeper.Instance.MMControl==MovementControl.Tilt)
+		if(StateKeeper.Instance.MMControl==MovementControl.Accelerometer)
 		{
 			GetComponent<VirtualJoystickRegion>().OnPause();
 			GetComponent<VirtualJoystickRegion>().enabled=false;
@@ -140,7 +140,7 @@ public class ScreenInput : MonoBehaviour
 		prevweapon_btn.pixelsFromTopLeft((int) (pos.y+pos.height), (int) pos.x);
 
 		ammoPos.SetPosition(ammoAmnt);
-		if(StateKeeper.Instance.MMControl==MovementControl.Tilt)
+		if(StateKeeper.Instance.MMControl==MovementControl.Accelerometer)
 		{
 			boostPosLeft.SetSizeAndPosition (boost_btn);
 		} else {
@@ -155,7 +155,7 @@ public class ScreenInput : MonoBehaviour
 
 	public void RecheckControls ()
 	{
-		if(StateKeeper.Instance.MMControl==MovementControl.Tilt)
+		if(StateKeeper.Instance.MMControl==MovementControl.Accelerometer)
 		{
 			boostPosLeft.SetSizeAndPosition (boost_btn);
 			GetComponent<VirtualJoystickRegion>().OnPause();

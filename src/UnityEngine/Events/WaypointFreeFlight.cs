@@ -6,15 +6,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-namespace UnityEngine.Events
-{
-    /// <summary>
-    /// A concrete subclass, so the one-argument event can be serialized and wired in the inspector.
-    /// </summary>
-    [System.Serializable]
-    public class WaypointFreeFlightEvent : UnityEvent<WaypointFreeFlight> { }
-}
-
 public class WaypointFreeFlight : MonoBehaviour {
 
     public string tagColliderName;

@@ -1,0 +1,2 @@
+// Stand-in for the Unity engine: the UnityEngine.Playables namespace, which the scripts only import.
+namespace UnityEngine.Playables { internal static class PlayablesNamespace { } }

@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: Rect.
+namespace UnityEngine
+{
+    public struct Rect
+    {
+        public float x { get; set; }
+        public float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(Rect source) : this(source.x, source.y, source.width, source.height) { }
+
+        public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+        public bool Contains(Vector3 point) => Contains(new Vector2(point.x, point.y));
+    }
+}
