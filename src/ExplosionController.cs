@@ -6,33 +6,24 @@ using UnityEngine;
 
 public class ExplosionController : MonoBehaviour
 {
-	ParticleSystem[] particles;
-	AudioSource sound;
-
-	void Awake ()
-	{
-		particles = GetComponentsInChildren<ParticleSystem>();
-		sound = GetComponent<AudioSource>();
-	}
-
 	public void Play (Vector3 position)
 	{
 		transform.position = position;
-		for (int i = 0; i < particles.Length; i++)
+		foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
 		{
-			particles[i].Play();
+			particle.Play();
 		}
-		if (sound)
-			sound.Play();
+		if (GetComponent<AudioSource>())
+			GetComponent<AudioSource>().Play();
 	}
 
 	public void Stop ()
 	{
-		for (int i = 0; i < particles.Length; i++)
+		foreach (ParticleSystem particle in GetComponentsInChildren<ParticleSystem>())
 		{
-			particles[i].Stop();
+			particle.Stop();
 		}
-		if (sound)
-			sound.Stop();
+		if (GetComponent<AudioSource>())
+			GetComponent<AudioSource>().Stop();
 	}
 }

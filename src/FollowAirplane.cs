@@ -21,7 +21,6 @@ public class FollowAirplane : MonoBehaviour
 	int current;
 	bool follow = true;
 	Transform target;
-	ShakeEffect shake;
 
 	public AirplaneCamera cam1
 	{
@@ -35,7 +34,6 @@ public class FollowAirplane : MonoBehaviour
 			Destroy(gameObject);
 		}
 		instance = this;
-		shake = GetComponent<ShakeEffect>();
 	}
 
 	void Start ()
@@ -85,7 +83,7 @@ public class FollowAirplane : MonoBehaviour
 
 	public void CameraShake (float seconds)
 	{
-		shake.CameraShake(CurrentCam(), seconds, shakeIntensity);
+		GetComponent<ShakeEffect>().CameraShake(CurrentCam(), seconds, shakeIntensity);
 	}
 
 	public void EnableArrowCam (bool enable)

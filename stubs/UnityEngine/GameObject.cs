@@ -14,6 +14,7 @@ namespace UnityEngine
         internal readonly List<Component> m_components = new List<Component>();
         internal Transform m_transform;
         internal bool m_activeSelf = true;
+        internal bool m_isAsset;   // a registered prefab: outside every scene, never active in the hierarchy
         internal string m_tag = "Untagged";
         internal int m_layer;
         internal Scene m_scene;
@@ -40,7 +41,7 @@ namespace UnityEngine
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy
         {
-            get { return m_activeSelf && !m_destroyed && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
+            get { return m_activeSelf && !m_destroyed && !m_isAsset && (m_transform.m_parent == null || m_transform.m_parent.gameObject.activeInHierarchy); }
         }
         public string tag { get { return m_tag; } set { m_tag = value; } }
         public int layer { get { return m_layer; } set { m_layer = value; } }
@@ -167,6 +168,14 @@ namespace UnityEngine
                 }
             foreach (var ch in go.m_transform.m_children.ToArray())
                 if (ch.gameObject.m_activeSelf) Deactivate(ch.gameObject);
+        }
+
+        internal void MakeAsset()
+        {
+            if (activeInHierarchy) Deactivate(this);
+            m_isAsset = true;
+            m_transform.SetParentRaw(null);
+            Host.gameObjects.Remove(this);
         }
 
         internal void SetSceneRecursive(Scene s)

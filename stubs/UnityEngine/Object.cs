@@ -13,18 +13,18 @@ namespace UnityEngine
     public class Object
     {
         static int nextId;
-        readonly int instanceId = ++nextId;
+        int instanceId;
         internal string m_name = "";
         internal bool m_destroyed;
 
         public string name
         {
-            get { return this is Component c && c.m_gameObject != null ? c.m_gameObject.m_name : m_name; }
+            get { return this is Component c && c.m_gameObject != null ? c.m_gameObject.m_name : m_name ?? ""; }
             set { if (this is Component c && c.m_gameObject != null) c.m_gameObject.m_name = value; else m_name = value; }
         }
 
-        public int GetInstanceID() { return instanceId; }
-        public override int GetHashCode() { return instanceId; }
+        public int GetInstanceID() { return instanceId != 0 ? instanceId : (instanceId = ++nextId); }
+        public override int GetHashCode() { return GetInstanceID(); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && m_destroyed; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Resources and TextAsset. Load finds, in order, a prefab or object the host
 // registered under the path (Host.RegisterPrefab), a data file under the Resources root with that path and any
-// extension (-> TextAsset), a blank placeholder for an art type (texture, sprite, audio clip, material), else null.
+// extension (-> TextAsset), a blank placeholder for an art type asked for (texture, sprite, audio clip, material), else null.
 // The Resources root: env var UNITY_RESOURCES, else the first src/Resources found walking up from the current
 // directory or from the program's folder.
 using System;
@@ -50,10 +50,9 @@ namespace UnityEngine
                 string file = FindFile(key);
                 if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(file) };
             }
-            if (artTypes.Contains(type.Name) && !type.IsAbstract
-                && type.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            if (artTypes.Contains(type.Name) && !type.IsAbstract)
             {
-                var placeholder = (Object)Activator.CreateInstance(type, true);
+                var placeholder = (Object)Object.CreateLike(type);
                 placeholder.name = key.Split('/').Last();
                 return placeholder;
             }
@@ -87,7 +86,14 @@ namespace UnityEngine
         static string resourcesRoot;
         static bool resourcesRootSearched;
 
-        public static void RegisterPrefab(string path, Object prefab) { prefabs[NormalizeResourcePath(path)] = prefab; }
+        // A registered GameObject becomes an asset like a prefab: out of the scene, never active in the hierarchy (no
+        // messages, not found by Find), kept across scene loads; register it before adding components so none wakes.
+        // Instantiate gives active, live copies.
+        public static void RegisterPrefab(string path, Object prefab)
+        {
+            prefabs[NormalizeResourcePath(path)] = prefab;
+            (prefab as GameObject ?? (prefab as Component)?.gameObject)?.MakeAsset();
+        }
 
         internal static string NormalizeResourcePath(string path)
         {
