@@ -22,18 +22,25 @@ public class ConfirmDialogUI : ConfirmDialog {
 
 	void Awake () {
 		instance = this;
-		defaultYes = yesTxt.text;
-		defaultNo = noTxt.text;
 	}
 
 	public void Show(string title, string msg, Action ok, Action cancel) {
+		KeepDefaultLabels();
 		Show(title, msg, defaultYes, defaultNo, ok, cancel);
 	}
 
 	public void Show(string title, string msg, string okText, string cancelText, Action ok, Action cancel) {
+		KeepDefaultLabels();
 		titleTxt.text = title;
 		yesTxt.text = okText;
 		noTxt.text = cancelText;
 		Confirm(msg, ok == null ? null : new ConfirmAction(ok), cancel == null ? null : new ConfirmAction(cancel));
+	}
+
+	void KeepDefaultLabels() {
+		if (defaultYes == null) {
+			defaultYes = yesTxt.text;
+			defaultNo = noTxt.text;
+		}
 	}
 }

@@ -3,7 +3,7 @@
  * AD.Singleton.instance. Banners and interstitials are kept per ad unit; an entry without an ad
  * unit does nothing. Cache loads an ad, and a cached banner stays hidden until shown. An
  * interstitial shows only when loaded, and a new one is loaded for the next show. With waitToShow
- * the show waits waitingTime seconds. Nothing is shown when the no-ads purchase is owned.
+ * the show waits waitingTime seconds.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -48,7 +48,7 @@ namespace AD
 
 		public void Show(AdInfo adinfo)
 		{
-			if (string.IsNullOrEmpty(adinfo.GetAdUnit()) || WeldaNoIAP.HasNoADS())
+			if (string.IsNullOrEmpty(adinfo.GetAdUnit()))
 				return;
 
 			if (adinfo.waitToShow)

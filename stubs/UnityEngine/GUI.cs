@@ -14,7 +14,7 @@ namespace UnityEngine
         public static Event current { get { return repaint; } }
     }
 
-    public class GUIStyle { public int fontSize; }
+    [System.Serializable] public class GUIStyle { public int fontSize; }
     public class GUILayoutOption { }
 
     public class GUISkin : Object

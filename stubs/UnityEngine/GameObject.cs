@@ -20,13 +20,14 @@ namespace UnityEngine
         internal Scene m_scene;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
         {
             foreach (var t in components) AddComponent(t);
         }
 
-        internal GameObject(string name, bool register)
+        // A new object with only its Transform, in the active scene.
+        internal GameObject(string name, bool _)
         {
             m_name = name;
             m_transform = new Transform();

@@ -56,7 +56,7 @@ namespace UnityEngine
             ResetPlatform();
         }
 
-        // One frame: Start for new behaviours, FixedUpdate, Update, coroutines and invokes, LateUpdate,
+        // One frame: Start for new behaviours, FixedUpdate, Update, coroutines and invokes, LateUpdate, OnGUI,
         // end-of-frame coroutines, the destroys due, a pending scene load.
         public static void Step(int frames = 1)
         {
@@ -101,6 +101,7 @@ namespace UnityEngine
             RunCoroutines(Coroutine.Phase.Update);
             RunInvokes();
             CallAll("LateUpdate");
+            CallAll("OnGUI");
             RunCoroutines(Coroutine.Phase.EndOfFrame);
             RunDestroys();
             RunSceneLoads();

@@ -110,7 +110,7 @@ namespace UnityEngine
             {
                 var dt = (Transform)dst;
                 dt.m_localPosition = st.m_localPosition; dt.m_localRotation = st.m_localRotation; dt.m_localScale = st.m_localScale;
-                CopyFields(src, dst, src.GetType(), src is RectTransform ? typeof(Transform) : src.GetType(), refs);
+                CopyFields(src, dst, src.GetType(), typeof(Transform), refs);
                 return;
             }
             if (src is Behaviour sb) ((Behaviour)dst).m_enabled = sb.m_enabled;
@@ -141,7 +141,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || v is string) return v;
             if (t.IsValueType)
             {
-                if (t.IsSerializable && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly)
+                if (t.IsSerializable && !IsFramework(t) && t.Assembly != typeof(Object).Assembly)
                     CopyFields(v, v, t, typeof(object), refs);  // v is a fresh box: re-point its fields in place
                 return v;
             }
@@ -160,7 +160,7 @@ namespace UnityEngine
                 foreach (var e in (IList)v) { var c = CopyValue(e, refs); nl.Add(c == Skip ? null : c); }
                 return nl;
             }
-            if (t.IsSerializable && !(v is Delegate) && t.Assembly != typeof(object).Assembly)
+            if (t.IsSerializable && !(v is Delegate) && !IsFramework(t))
             {
                 object n = CreateLike(t);
                 refs[v] = n;
@@ -202,8 +202,13 @@ namespace UnityEngine
         static bool IsPlainSerializable(Type t)
         {
             return t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.IsSerializable && !typeof(Object).IsAssignableFrom(t)
-                && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly && !t.IsArray
+                && !typeof(Delegate).IsAssignableFrom(t) && !IsFramework(t) && !t.IsArray
                 && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+        }
+
+        static bool IsFramework(Type t)
+        {
+            return t.Assembly == typeof(object).Assembly || t.Assembly.GetName().Name.StartsWith("System");
         }
 
         internal static object CreateLike(Type t)
