@@ -8,12 +8,10 @@ namespace UnityEngine
     {
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string persistentDataPath { get { return Host.persistentDataPath; } }
         public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
         public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }

@@ -46,7 +46,6 @@ namespace UnityEngine
         }
         public string tag { get { return m_tag; } set { m_tag = value; } }
         public int layer { get { return m_layer; } set { m_layer = value; } }
-        public bool isStatic { get; set; }
         public bool CompareTag(string tag) { return m_tag == tag; }
 
         // ---- components ----
@@ -142,7 +141,6 @@ namespace UnityEngine
             if (!was && now) Activate(this);
             else if (was && !now) Deactivate(this);
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         // Awake (first time) and OnEnable on every behaviour of an object that just became active in the hierarchy.
         internal static void Activate(GameObject go)

@@ -19,14 +19,8 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_name; } }
         public int buildIndex { get { return m_buildIndex; } }
-        public int handle { get { return m_handle; } }
         public bool isLoaded { get { return m_handle != 0 && Host.loadedScenes.Contains(m_handle); } }
         public bool IsValid() { return m_handle != 0; }
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = m_handle;
-            return Host.gameObjects.Where(g => g.transform.parent == null && g.m_scene.m_handle == h).ToArray();
-        }
         public static bool operator ==(Scene a, Scene b) { return a.m_handle == b.m_handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_handle != b.m_handle; }
         public override bool Equals(object o) { return o is Scene s && s.m_handle == m_handle; }
@@ -39,8 +33,6 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount { get { return Host.loadedScenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return Host.scenes.Count; } }
         public static Scene GetActiveScene() { return Host.activeScene; }
 
         public static void LoadScene(string sceneName) { LoadSceneAsync(sceneName, LoadSceneMode.Single); }

@@ -6,7 +6,6 @@ namespace UnityEngine
         public static float deltaTime { get { return Host.inFixedUpdate ? Host.fixedDeltaTime : Host.deltaTime; } }
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get { return Host.time; } }
-        public static float fixedTime { get { return Host.time; } }
         public static float timeSinceLevelLoad { get { return Host.time - Host.levelLoadTime; } }
         public static float timeScale
         {
@@ -17,8 +16,6 @@ namespace UnityEngine
         public static float unscaledTime { get { return Host.unscaledTime; } }
         public static float realtimeSinceStartup { get { return Host.unscaledTime; } }
         public static float fixedDeltaTime { get { return Host.fixedDeltaTime; } set { Host.fixedDeltaTime = value; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get { return Host.frameCount; } }
-        public static int captureFramerate { get; set; }
     }
 }
