@@ -35,8 +35,10 @@ public abstract class GameTest : IDisposable
         return new GameObject(name, components);
     }
 
+    // The engine logs what a message or coroutine throws and goes on, as Unity does: a test fails on it.
     public void Dispose()
     {
+        Assert.DoesNotContain(Host.Logs, line => line.StartsWith("Exception"));
         try { Directory.Delete(dataPath, true); } catch (IOException) { }
     }
 }
