@@ -51,19 +51,19 @@ public class Content{
 		}
 
 		for(int i = 0; i < campaigns.Length; i++){
-			if(campaigns[i].campaign_name.Equals(campID)){
+			if(campaigns[i].id.Equals(campID)){
 				return campaigns[i];
 			}
 		}
 
 		for(int i = 0; i < survivals.Length; i++){
-			if(survivals[i].campaign_name.Equals(campID)){
+			if(survivals[i].id.Equals(campID)){
 				return survivals[i];
 			}
 		}
 
 		for(int i = 0; i < freeFlights.Length; i++){
-			if(freeFlights[i].campaign_name.Equals(campID)){
+			if(freeFlights[i].id.Equals(campID)){
 				return freeFlights[i];
 			}
 		}

@@ -60,7 +60,7 @@ public class GameContentController : MonoBehaviour {
 		Campaign[] campArr = GetCampaignsByGameMode ();
 
 		for (int i = 0; i < campArr.Length; i++) {
-			if (campArr[i].campaign_name.Equals(campID)) {
+			if (campArr[i].id.Equals(campID)) {
 				return i;
 			}
 		}

@@ -120,7 +120,7 @@ public class SelectMission : MonoBehaviour {
 			ClearLastCampaign();
 		}
 		
-		Player.Instance.CurrentCampaignID = campaign.campaign_name;
+		Player.Instance.CurrentCampaignID = campaign.id;
 		
 		// The campaign id is stored on Player before the container is built and its markers are
 		// shown.

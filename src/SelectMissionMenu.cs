@@ -52,7 +52,7 @@ public class SelectMissionMenu : MonoBehaviour {
 		
 		currentCampaign = camp;
 		
-		Player.Instance.CurrentCampaignID = camp.campaign_name;
+		Player.Instance.CurrentCampaignID = camp.id;
 		
 		Show ();
 		
