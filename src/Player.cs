@@ -348,7 +348,7 @@ public class Player
         PlayerPrefs.SetInt(string.Empty + id + "slotIndex", slotIndex);
         PlayerPrefs.SetInt(string.Empty + id + "missionsCompleted", missionsCompleted);
         PlayerPrefs.SetInt(string.Empty + id + "deaths", deaths);
-        PlayerPrefs.SetInt(string.Empty + id + "bulletshowt", bulletsShot);
+        PlayerPrefs.SetInt(string.Empty + id + "bulletsShot", bulletsShot);
         PlayerPrefs.SetInt(string.Empty + id + "bulletsHit", bulletsHit);
         PlayerPrefs.SetInt(string.Empty + id + "missilesShot", missilesShot);
         PlayerPrefs.SetInt(string.Empty + id + "missilesHit", missilesHit);

@@ -248,7 +248,8 @@ namespace UnityEngine
         // ---- Find ----
         public static Object FindObjectOfType(Type type) { return FindAll(type).FirstOrDefault(); }
         public static T FindObjectOfType<T>() where T : Object { return (T)FindAll(typeof(T)).FirstOrDefault(); }
-        public static Object[] FindObjectsOfType(Type type) { return FindAll(type).ToArray(); }
+        // The array is of the type asked for, as Unity makes it (callers cast it: "as AudioSource[]").
+        public static Object[] FindObjectsOfType(Type type) { Object[] found = FindAll(type).ToArray(); var typed = (Object[])Array.CreateInstance(type, found.Length); found.CopyTo(typed, 0); return typed; }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindAll(typeof(T)).Cast<T>().ToArray(); }
 
         static IEnumerable<Object> FindAll(Type type)
