@@ -138,7 +138,6 @@ public class LandingManager : MonoBehaviour
 			return;
 
 		onCleared.Invoke();
-		GameController.Instance.MissionCompleted();
 	}
 
 }

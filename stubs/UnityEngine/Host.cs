@@ -119,9 +119,10 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, a behaviour enabled during a pass (say by another's Update) gets that message from the next frame on.
         static void CallAll(string message)
         {
-            foreach (var mb in behaviours.ToArray())
+            foreach (var mb in behaviours.Where(b => b.m_enabled && b.gameObject.activeInHierarchy).ToArray())
                 if (mb.m_started && !mb.m_destroyed && mb.m_enabled && mb.gameObject.activeInHierarchy && Messages.Has(mb, message))
                     Messages.Call(mb, message);
         }

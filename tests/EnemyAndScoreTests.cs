@@ -1,0 +1,157 @@
+// Starting a mission, its enemies and destroying them (jobs J17 mission start, J21 enemies, J22 destroying enemies and
+// targets), through the mission scene of MissionScenes.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static MissionScenes;
+
+public class EnemyAndScoreTests : GameTest
+{
+    static GameObject[] Enemies { get { return GameObject.FindGameObjectsWithTag("Enemy"); } }
+
+    // ---------------------------------------------------------------- J17 mission start
+
+    [Fact]
+    public void TakingOffStartsTheMissionWithTheHangarsAmmoAndSpawnsItsEnemiesInTurn()
+    {
+        TakeOffWith(6, 2, 3, 2, 10);
+        DamageReceiver radar = null;
+        var rig = Load(r =>
+        {
+            radar = Bunker(r.root.transform, "Radar", new Vector3(500f, 15f, 3000f)).GetComponent<DamageReceiver>();
+            radar.isMissionTarget = true;
+            Transform tank = Bunker(Assets, "Tank", Vector3.zero).transform, truck = Bunker(Assets, "Truck", Vector3.zero).transform;
+            Spawner(r, new[] { tank, truck }, new[] { new Vector3(-500f, 15f, 3000f), new Vector3(0f, 15f, 3500f) });
+        });
+
+        Assert.Equal(MissionName, Player.Instance.CurrentMission.missionName);
+        Assert.Equal(PlaneName, Player.Instance.CurrentMission.airplaneName);
+        Assert.Contains("Game event: BeganMission (" + MissionName + ")", Host.Logs);
+        Assert.Same(rig.motion.transform, PlaneManager.Instance.Airplane.transform.parent.parent);   // the airplane flies
+        Assert.Equal(6, rig.combat.CurrentMissile.amount);
+        Assert.Equal(new[] { 6, 2, 3, 2, 10 }, rig.combat.missiles.Select(m => m.amount));
+        Assert.Equal(new[] { radar }, rig.mission.targets);
+        Assert.Single(Enemies);
+
+        Seconds(1.2f);
+        Assert.Equal(2, Enemies.Length);
+        Assert.Contains(Enemies, e => e.name.StartsWith("Tank") && e.transform.position == new Vector3(-500f, 15f, 3000f));
+        Seconds(1f);
+        Assert.Contains(Enemies, e => e.name.StartsWith("Truck") && e.transform.position == new Vector3(0f, 15f, 3500f));
+        Seconds(2f);
+        Assert.Equal(3, Enemies.Length);
+        Assert.Equal("0/3", rig.mission.KillsBalance);
+        Assert.Single(rig.mission.targets);
+    }
+
+    [Fact]
+    public void ASpawnerOfTargetsAddsWhatItSpawnsToTheMissionTargets()
+    {
+        var rig = Load(r => Spawner(r, new[] { Bunker(Assets, "Depot", Vector3.zero).transform },
+            new[] { new Vector3(0f, 15f, 3000f) }, isTarget: true));
+        Seconds(1.1f);
+        Assert.Single(rig.mission.targets);
+        Assert.True(rig.mission.targets[0].isMissionTarget);
+        Assert.Equal(1f, rig.mission.totalEnemies);
+    }
+
+    [Fact]
+    public void AMissionWithAStartDelaySpawnsOnlyAfterIt()
+    {
+        var rig = Load(r =>
+        {
+            r.mission.timeToStart = 3f;
+            Spawner(r, new[] { Bunker(Assets, "Depot", Vector3.zero).transform }, new[] { new Vector3(0f, 15f, 3000f) });
+        });
+        Seconds(2.5f);
+        Assert.Empty(Enemies);
+        Seconds(1.6f);
+        Assert.Single(Enemies);
+    }
+
+    [Fact]
+    public void ASpawnerLeftWithoutSpawnPointsIsSkipped()
+    {
+        var rig = Load(r =>
+        {
+            Spawner(r, new[] { Bunker(Assets, "Lost", Vector3.zero).transform }, new Vector3[0]);
+            Spawner(r, new[] { Bunker(Assets, "Depot", Vector3.zero).transform }, new[] { new Vector3(0f, 15f, 3000f) });
+        });
+        Seconds(1.1f);
+        Assert.Equal("Depot(Clone)", Enemies.Single().name);
+    }
+
+    // ---------------------------------------------------------------- J21 enemies
+
+    [Fact]
+    public void AnEnemyFighterSeeksThePlayerAttacksAndItsMissileSetsOffTheWarningUntilItHits()
+    {
+        AirplaneAI fighter = null;
+        var rig = Load(r => fighter = Fighter(r.root.transform, "Bandit", new Vector3(150f, Altitude, 1400f),
+            Quaternion.Euler(0f, 270f, 0f)));     // flying across the player's path
+
+        Assert.True(RunUntil(() => rig.hud.missileWarning.activeSelf, 6f));
+        float turned = Vector3.Angle(fighter.transform.forward, rig.motion.transform.position - fighter.transform.position);
+        Assert.True(turned < 30f, "the fighter faces the player: " + turned);
+        Assert.True(RunUntil(() => rig.motion.Life < Defense, 6f));
+        Assert.True(RunUntil(() => !rig.hud.missileWarning.activeSelf, 2f));
+        Assert.True(rig.hud.playerLifeBar.fillAmount < 1f);
+    }
+
+    [Fact]
+    public void AMissileLauncherHoldsFireUntilThePlayerComesInRange()
+    {
+        MissileShooterAI launcher = null;
+        var rig = Load(r => launcher = Launcher(r.root.transform, "SAM", new Vector3(0f, 15f, 2600f), 2000f));
+        Seconds(3f);
+        Assert.False(rig.hud.missileWarning.activeSelf);
+
+        Assert.True(RunUntil(() => rig.hud.missileWarning.activeSelf, 10f));
+        Assert.InRange(Vector3.Distance(launcher.transform.position, rig.mover.transform.position), 1800f, 2000f);
+    }
+
+    // ---------------------------------------------------------------- J22 destroying enemies and targets
+
+    [Fact]
+    public void ShootingDownEveryEnemyScoresItsRewardCountsTheKillsAndCompletesTheMission()
+    {
+        DamageReceiver near = null, far = null;
+        var rig = Load(r =>
+        {
+            near = Bunker(r.root.transform, "Tower", new Vector3(0f, Altitude, 300f)).GetComponent<DamageReceiver>();
+            far = Bunker(r.root.transform, "Mast", new Vector3(0f, Altitude, 600f)).GetComponent<DamageReceiver>();
+        });
+        Hold(On(rig.screenInput.machinegunPos));
+
+        Assert.True(RunUntil(() => near.HitPointsLeft <= 0f, 3f));
+        Step();
+        Assert.Equal("1/2", rig.hud.killsText.text);
+        Assert.Equal(EnemyReward, rig.score.TotalMissionScore);
+        Assert.False(rig.game.MissionEnded);
+
+        Assert.True(RunUntil(() => far.HitPointsLeft <= 0f, 3f));
+        Step();
+        Assert.Equal("2/2", rig.hud.killsText.text);
+        Assert.Equal(2 * EnemyReward, rig.score.TotalMissionScore);
+        Assert.True(rig.game.MissionEnded);
+        Assert.True(Player.Instance.CurrentMission.success);
+        Assert.Equal(2, Host.Logs.Count(l => l == "Game event: EnemyKilled"));
+    }
+
+    [Fact]
+    public void DestroyingTheMissionTargetCompletesTheMissionWhileOtherEnemiesRemain()
+    {
+        DamageReceiver target = null;
+        var rig = Load(r =>
+        {
+            target = Bunker(r.root.transform, "Command", new Vector3(0f, Altitude, 300f)).GetComponent<DamageReceiver>();
+            target.isMissionTarget = true;
+            Bunker(r.root.transform, "Guard", new Vector3(600f, 15f, 3000f));
+        });
+        Hold(On(rig.screenInput.machinegunPos));
+        Assert.True(RunUntil(() => rig.game.MissionEnded, 3f));
+        Assert.Empty(rig.mission.targets);
+        Assert.Equal("1/2", rig.hud.killsText.text);
+        Assert.True(Player.Instance.CurrentMission.success);
+    }
+}
