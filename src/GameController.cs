@@ -574,7 +574,7 @@ public class GameController : MonoBehaviour
   {
     Player.Instance.currentMission.lostAirplane = true;
     GameEventsManager.Instance.Died (missionName, airplaneName);
-    if (Player.Instance.currentMission.success)
+    if (Player.Instance.currentMission.success || missionEnded)
       return;
     CheckDiveDown ();
     if (AD.Singleton.instance != null) {

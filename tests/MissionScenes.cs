@@ -706,10 +706,11 @@ public static class MissionScenes
         Step((int)Math.Ceiling(seconds / Host.FrameTime - 0.001f));
     }
 
-    // Steps until the condition holds, for at most the given game seconds.
+    // Steps until the condition holds, for at most the given game seconds (and as many frames, should time stop).
     public static bool RunUntil(Func<bool> condition, float seconds = 10f)
     {
-        for (float start = Time.time; Time.time - start < seconds;)
+        int frames = (int)Math.Ceiling(seconds / Host.FrameTime);
+        for (float start = Time.time; Time.time - start < seconds && frames-- > 0;)
         {
             if (condition()) return true;
             Step();
