@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static MissionScenes;
+using static Scenes;
 
 public class DeathAndPauseTests : GameTest
 {

@@ -4,6 +4,7 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Scenes;
 
 public class HangarScenes
 {
@@ -30,18 +31,8 @@ public class HangarScenes
 
     public HangarScenes()
     {
-        // Assets live outside every scene: kept under an inactive holder that scene loads leave alone.
-        var assets = new GameObject("Assets");
-        assets.SetActive(false);
-        Object.DontDestroyOnLoad(assets);
-        Transform a = assets.transform;
-
-        var loading = Add<LoadingScreen>("LoadingCanvas", a);
-        loading.showHideUI = Add<ShowHideUIElement>("Panel", loading.transform);
-        loading.panelImg = loading.showHideUI.gameObject.AddComponent<Image>();
-        loading.loadingIconImg = Add<Image>("LoadingIcon", loading.showHideUI.transform);
-        loading.loadingTxt = Add<Text>("LoadingText", loading.showHideUI.transform);
-        Host.RegisterPrefab("LoadingCanvas", loading.gameObject);
+        Transform a = Holder("Assets").transform;
+        LoadingCanvasPrefab();
 
         campaign = Add<Campaign>("Campaign", a);
         campaign.id = campaign.campaign_name = campaign.english_name = "Camp_Basic";
@@ -74,20 +65,6 @@ public class HangarScenes
         Host.RegisterScene(MissionScene, () => new GameObject("HarborWorld"));
     }
 
-    static T Add<T>(string name, Transform parent) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Child(string name, Component parent)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     PlaneContainer Plane(Transform assets, string name, float price, int[] ammoLimit, params int[] requisites)
     {
         var plane = Add<Airplane>(name, assets);
@@ -97,9 +74,9 @@ public class HangarScenes
         plane.isAvailable = true;
         plane.price = price;
         plane.ammoLimit = ammoLimit;
-        plane.body = Child("Body", plane);
-        plane.LeftTrail = Child("LeftTrail", plane);
-        plane.RightTrail = Child("RightTrail", plane);
+        plane.body = Child("Body", plane.transform);
+        plane.LeftTrail = Child("LeftTrail", plane.transform);
+        plane.RightTrail = Child("RightTrail", plane.transform);
         var container = plane.gameObject.AddComponent<PlaneContainer>();
         container.airplane = plane;
         container.requisites = requisites;
@@ -184,16 +161,16 @@ public class HangarScenes
         Add<MissionManager>("MissionManager", r).contentController = content;
 
         var briefing = Add<BriefingScreen>("Briefing", r);
-        briefing.cameraObj = Child("BriefingCamera", briefing);
+        briefing.cameraObj = Child("BriefingCamera", briefing.transform);
         briefing.cameraAnim = briefing.cameraObj.AddComponent<Animation>();
         briefing.camLook = briefing.cameraObj.AddComponent<MouseOrbitImproved>();
         briefing.followTgt = briefing.cameraObj.AddComponent<FollowTargetLerp>();
-        briefing.projectorGroup = Child("Projector", briefing);
+        briefing.projectorGroup = Child("Projector", briefing.transform);
         briefing.projectorRend = briefing.projectorGroup.AddComponent<MeshRenderer>();
         briefing.noteBookRend = Add<MeshRenderer>("Notebook", briefing.transform);
         briefing.toolkitText = Add<UIToolkit>("BriefingText", briefing.transform);
         briefing.skipAllBtn = new TouchButton(new Rect(), null, null);
-        briefing.canvas = Child("BriefingCanvas", briefing);
+        briefing.canvas = Child("BriefingCanvas", briefing.transform);
         briefing.briefMsg = Add<Text>("Message", briefing.canvas.transform);
         skip = Add<Button>("Skip", briefing.canvas.transform);
         skip.onClick.AddListener(briefing.SkipAll);
@@ -208,7 +185,7 @@ public class HangarScenes
         hangar.elevator = Add<Animation>("Elevator", r).gameObject;
         hangar.planeSpot = Add<Animation>("RunwaySpot", r).gameObject;
         hangar.camLook.target = hangar.planeSpot.transform;
-        hangar.confirmCanvas = Child("NoAmmoConfirm", hangar);
+        hangar.confirmCanvas = Child("NoAmmoConfirm", hangar.transform);
         takeOffAnyway = Add<Button>("TakeOffAnyway", hangar.confirmCanvas.transform);
         takeOffAnyway.onClick.AddListener(hangar.ConfirmTakeOffWithoutAmmo);
         Add<Button>("BuyAmmo", hangar.confirmCanvas.transform).onClick.AddListener(hangar.ShowWeaponStore);
@@ -218,7 +195,7 @@ public class HangarScenes
         store.hangarObj = Add<Animation>("Lift", r).gameObject;
         store.planeSpot = Child("LiftSpot", store.hangarObj.transform).transform;
         store.toolkitText = Add<UIToolkit>("StoreText", store.transform);
-        store.canvas = Child("StoreCanvas", store);
+        store.canvas = Child("StoreCanvas", store.transform);
         Transform c = store.canvas.transform;
         store.select = Add<Button>("Select", c);
         store.select.onClick.AddListener(store.SelectBtnAct);
@@ -233,16 +210,16 @@ public class HangarScenes
         store.infoText = Add<Text>("Info", c);
         store.infoValueText = Add<Text>("InfoValues", c);
         store.coinImg = Add<Image>("Coin", c);
-        store.lockedWaitingPanel = Child("Waiting", store);
-        store.moneyObj = Child("Money", store);
+        store.lockedWaitingPanel = Child("Waiting", store.transform);
+        store.moneyObj = Child("Money", store.transform);
         store.moneyText = Add<Text>("MoneyText", store.moneyObj.transform);
-        coinsOffer = Child("CoinsOffer", store);
+        coinsOffer = Child("CoinsOffer", store.transform);
         coinsOffer.SetActive(false);
         store.onNotEnoughCoins.AddListener(() => coinsOffer.SetActive(true));
 
         var locked = Add<NewContentWindow>("LockedWindow", r);
         locked.ignoreOldUI = true;
-        locked.contentObj = Child("LockedPanel", locked);
+        locked.contentObj = Child("LockedPanel", locked.transform);
         locked.titleTxt = Add<Text>("Title", locked.contentObj.transform);
         locked.messageTxt = Add<Text>("Message", locked.contentObj.transform);
         store.planeLockedWindow = locked;
@@ -259,7 +236,7 @@ public class HangarScenes
         ws.gameObject.AddComponent<AudioSource>();
         ws.storeCam = Add<Camera>("WeaponCamera", ws.transform);
         ws.textToolkit = ws.hangarIcons = Add<UIToolkit>("WeaponText", ws.transform);
-        ws.canvas = Child("WeaponsCanvas", ws);
+        ws.canvas = Child("WeaponsCanvas", ws.transform);
         Transform w = ws.canvas.transform;
         ws.wpnMdls = new GameObject[5];
         ws.wpnButtons = new Button[5];
@@ -269,7 +246,7 @@ public class HangarScenes
         for (int i = 0; i < 5; i++)
         {
             int slot = i;
-            ws.wpnMdls[i] = Child("Model" + i, ws);
+            ws.wpnMdls[i] = Child("Model" + i, ws.transform);
             ws.wpnButtons[i] = Add<Button>("Weapon" + i, w);
             ws.wpnButtons[i].onClick.AddListener(() => ws.SelectedWeapon(slot));
             ws.uiScaler[i] = ws.wpnButtons[i].gameObject.AddComponent<UIScaler>();
@@ -285,7 +262,7 @@ public class HangarScenes
         ws.autoBuyBtn = Add<Button>("BuyAll", w);
         ws.autoBuyImg = ws.autoBuyBtn.gameObject.AddComponent<Image>();
         ws.autoBuyAmmount = new[] { 1, 1, 1, 1, 1 };
-        ws.moneyObj = Child("Money", ws);
+        ws.moneyObj = Child("Money", ws.transform);
         ws.moneyText = Add<Text>("MoneyText", ws.moneyObj.transform);
         takeOff = Add<Button>("TakeOff", w);
         takeOff.onClick.AddListener(hangar.TakeOff);

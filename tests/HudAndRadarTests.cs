@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static MissionScenes;
+using static Scenes;
 
 public class HudAndRadarTests : GameTest
 {

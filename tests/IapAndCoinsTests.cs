@@ -17,7 +17,7 @@ public class IapAndCoinsTests : GameTest
     void TitleWithStoreButton()
     {
         S.IAPStorePrefab();
-        S.MsgWindowPrefab();
+        Scenes.MsgWindowPrefab();
         Host.RegisterScene("Title", () =>
         {
             var root = S.SceneRoot("Title");
@@ -215,7 +215,7 @@ public class IapAndCoinsTests : GameTest
     [Fact]
     public void AskingForCoinsOffline_ShowsNoVideoMessage_AndNoVideoPlays()
     {
-        S.MsgWindowPrefab();
+        Scenes.MsgWindowPrefab();
         CoinsManager coins = null;
         Host.RegisterScene("Hangar", () => coins = S.CoinsMenu());
         S.Boot("Hangar");

@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Scenes;
 
 static class MenuChoiceScenes
 {
@@ -22,25 +23,19 @@ static class MenuChoiceScenes
     // ---- building blocks ----
     static GameObject Obj(string name, GameObject parent, params Type[] components)
     {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform, false);
+        var go = Child(name, parent != null ? parent.transform : null);
         foreach (var t in components) go.AddComponent(t);
         return go;
     }
 
-    static T Add<T>(string name, GameObject parent) where T : Component
-    {
-        return Obj(name, parent).AddComponent<T>();
-    }
-
     static Text Label(string name, GameObject parent)
     {
-        return Add<Text>(name, parent);
+        return Add<Text>(name, parent.transform);
     }
 
     static Button Button(string name, GameObject parent, UnityAction onClick)
     {
-        var b = Add<Button>(name, parent);
+        var b = Add<Button>(name, parent.transform);
         b.onClick.AddListener(onClick);
         return b;
     }
@@ -54,9 +49,7 @@ static class MenuChoiceScenes
 
     static GameObject Prefab(string path, bool register = false)
     {
-        var holder = Hidden(path + " (asset)", null);
-        UnityEngine.Object.DontDestroyOnLoad(holder);
-        var go = Obj(path, holder);
+        var go = Obj(path, Holder(path + " (asset)"));
         if (register) Host.RegisterPrefab(path, go);
         return go;
     }
@@ -163,13 +156,13 @@ static class MenuChoiceScenes
     static void BuildTitle(GameObject langButton)
     {
         var root = Hidden("Title", null);
-        Add<AudioHolder>("Audio", root);
-        var fade = Add<FadeInOut>("Fade", root);
-        var title = Add<TitleScreen>("TitleScreen", root);
-        var options = Add<OptionScreen>("Options", root);
-        var languages = Add<ChooseLanguage>("Languages", root);
-        var about = Add<About>("About", root);
-        var moreGames = Add<MoreGamesScreen>("MoreGames", root);
+        Add<AudioHolder>("Audio", root.transform);
+        var fade = Add<FadeInOut>("Fade", root.transform);
+        var title = Add<TitleScreen>("TitleScreen", root.transform);
+        var options = Add<OptionScreen>("Options", root.transform);
+        var languages = Add<ChooseLanguage>("Languages", root.transform);
+        var about = Add<About>("About", root.transform);
+        var moreGames = Add<MoreGamesScreen>("MoreGames", root.transform);
 
         title.fade = fade;
         title.options = options;
@@ -189,14 +182,14 @@ static class MenuChoiceScenes
         options.btnGroup = Obj("OptionButtons", options.gameObject);
         Button("Language Button", options.btnGroup, options.ChooseLang);
         Button("About Button", options.btnGroup, options.About);
-        options.sndTgl = Add<Toggle>("Sound", options.btnGroup);
-        options.mscTgl = Add<Toggle>("Music", options.btnGroup);
-        options.atmTgl = Add<Toggle>("Clouds", options.btnGroup);
-        options.touchTgl = Add<Toggle>("Touch", options.btnGroup);
-        options.accelTgl = Add<Toggle>("Tilt", options.btnGroup);
-        options.invtTgl = Add<Toggle>("Invert", options.btnGroup);
-        options.expCtrlTgl = Add<Toggle>("Expert", options.btnGroup);
-        options.slider = Add<Slider>("Sensitivity", options.btnGroup);
+        options.sndTgl = Add<Toggle>("Sound", options.btnGroup.transform);
+        options.mscTgl = Add<Toggle>("Music", options.btnGroup.transform);
+        options.atmTgl = Add<Toggle>("Clouds", options.btnGroup.transform);
+        options.touchTgl = Add<Toggle>("Touch", options.btnGroup.transform);
+        options.accelTgl = Add<Toggle>("Tilt", options.btnGroup.transform);
+        options.invtTgl = Add<Toggle>("Invert", options.btnGroup.transform);
+        options.expCtrlTgl = Add<Toggle>("Expert", options.btnGroup.transform);
+        options.slider = Add<Slider>("Sensitivity", options.btnGroup.transform);
 
         languages.canvas = Obj("LanguageCanvas", languages.gameObject);
         languages.panel = Obj("LanguagePanel", languages.canvas);
@@ -213,7 +206,7 @@ static class MenuChoiceScenes
         about.textAreaProp = new Rect(10, 10, 80, 50);
         about.textFntProp = 0.05f;
 
-        var store = Add<GameStoreInfo>("Sky Rally", moreGames.gameObject);
+        var store = Add<GameStoreInfo>("Sky Rally", moreGames.transform);
         store.gameName = "Sky Rally";
         store.googlePlayUrl = StoreUrl;
         store.siteUrl = "https://sky-rally.example.com";
@@ -227,12 +220,7 @@ static class MenuChoiceScenes
     // ---- mission choice scenes: campaign list, then the mission carousel or the globe ----
     public static void RegisterMissionMenus()
     {
-        var loading = Prefab("LoadingCanvas", true);
-        var screen = loading.AddComponent<LoadingScreen>();
-        screen.showHideUI = Add<ShowHideUIElement>("Panel", loading);
-        screen.panelImg = screen.showHideUI.gameObject.AddComponent<Image>();
-        screen.loadingIconImg = Add<Image>("Icon", screen.showHideUI.gameObject);
-        screen.loadingTxt = Label("Loading", screen.showHideUI.gameObject);
+        LoadingCanvasPrefab();
 
         var missionInfo = MissionInfoPrefab();
         var desert = Campaign("camp_desert", "Desert Storm", missionInfo,
@@ -297,7 +285,7 @@ static class MenuChoiceScenes
 
     static Button3D Button3D(string name, GameObject parent, Vector3 position)
     {
-        var button = Add<Button3D>(name, parent);
+        var button = Add<Button3D>(name, parent.transform);
         button.transform.localPosition = position;
         button.c00 = Obj("c00", button.gameObject).transform;
         button.c00.localPosition = new Vector3(-0.5f, 0.5f, 0f);
@@ -318,17 +306,17 @@ static class MenuChoiceScenes
         info.checkedMaterial = new Material(null);
         info.freeMaterial = new Material(null);
         info.badgesTextures = new Texture[5];
-        info.progressTxt = Add<TextMesh>("Progress", go);
+        info.progressTxt = Add<TextMesh>("Progress", go.transform);
         info.pulsingObj = Obj("Pulse", go);
         info.newMissionLabel = Hidden("New", go);
         info.dialog = Obj("Dialog", go, typeof(Animation));
         info.selectMissison = Button3D("Select", info.dialog, new Vector3(0f, 2f, 0f));
         info.selectTxt = info.selectMissison.gameObject.AddComponent<TextMesh>();
-        info.missionName = Add<L8nTextMeshWrapped>("Name", info.dialog);
+        info.missionName = Add<L8nTextMeshWrapped>("Name", info.dialog.transform);
         info.missionName.textMesh = info.missionName.gameObject.AddComponent<TextMesh>();
-        info.missionReward = Add<TextMesh>("Reward", info.dialog);
-        info.missionType = Add<TextMesh>("Type", info.dialog);
-        info.thumb = Add<MeshRenderer>("Thumb", info.dialog);
+        info.missionReward = Add<TextMesh>("Reward", info.dialog.transform);
+        info.missionType = Add<TextMesh>("Type", info.dialog.transform);
+        info.thumb = Add<MeshRenderer>("Thumb", info.dialog.transform);
         return go;
     }
 
@@ -337,8 +325,8 @@ static class MenuChoiceScenes
         var go = Prefab("CampButton");
         go.AddComponent<RectTransform>();
         var button = go.AddComponent<CampButtom>();
-        button.image = Add<Image>("Image", go);
-        button.lockedImg = Add<Image>("Lock", go);
+        button.image = Add<Image>("Image", go.transform);
+        button.lockedImg = Add<Image>("Lock", go.transform);
         button.lockedObjs = Hidden("Locked", go);
         button.priceTxt = Label("Price", button.lockedObjs);
         button.unlockedObjs = Hidden("Unlocked", go);
@@ -353,13 +341,13 @@ static class MenuChoiceScenes
         go.AddComponent<RectTransform>();
         var item = go.AddComponent<MissionLayoutListItem>();
         item.title = Label("Title", go);
-        item.icon = Add<Image>("Thumb", go);
+        item.icon = Add<Image>("Thumb", go.transform);
         item.progressTxt = Label("Progress", go);
         item.typeTxt = Label("Type", go);
         item.rewardTxt = Label("Reward", go);
-        item.badgeImg = Add<Image>("Badge", go);
+        item.badgeImg = Add<Image>("Badge", go.transform);
         item.badgeImg.enabled = false;
-        item.lockedImg = Add<Image>("Lock", go);
+        item.lockedImg = Add<Image>("Lock", go.transform);
         item.badgeSprites = Enumerable.Range(0, 5).Select(rank => new Sprite { name = "rank " + rank }).ToArray();
         item.newMissionLabel = Hidden("New", go);
         return go;
@@ -382,19 +370,19 @@ static class MenuChoiceScenes
     static void BuildMissionMenu(Content content, GameObject campButton, GameObject missionItem, bool globe)
     {
         var root = Hidden(globe ? "Globe Menu" : "Mission Menu", null);
-        Add<AudioHolder>("Audio", root);
-        var cam = Add<Camera>("Main Camera", root);
+        Add<AudioHolder>("Audio", root.transform);
+        var cam = Add<Camera>("Main Camera", root.transform);
         cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0f, 0f, -10f);
-        var controller = Add<GameContentController>("Content", root);
+        var controller = Add<GameContentController>("Content", root.transform);
         controller.specialMissionFree = content;
 
-        var earth = Add<RotateDragSphere>("Earth", root);
+        var earth = Add<RotateDragSphere>("Earth", root.transform);
         earth.transform.position = new Vector3(0f, 0f, 10f);
         earth.childObj = Obj("Spin", Obj("Tilt", earth.gameObject));
         earth.centerSpeed = 0.01f;
 
-        var selector = Add<CampaignSelector>("Campaigns", root);
+        var selector = Add<CampaignSelector>("Campaigns", root.transform);
         selector.contentController = controller;
         selector.canvas = Obj("Campaign Canvas", selector.gameObject);
         selector.buttonsPanel = Obj("Campaign Buttons", selector.canvas);
@@ -406,7 +394,7 @@ static class MenuChoiceScenes
 
         if (globe)
         {
-            var picker = Add<SelectMission>("Globe", root);
+            var picker = Add<SelectMission>("Globe", root.transform);
             picker.earth = earth;
             picker.lookAt = earth.transform;
             picker.parent = Obj("Markers", root).transform;
@@ -416,7 +404,7 @@ static class MenuChoiceScenes
             picker.campaignSelector = selector;
             selector.onSelectd.AddListener(picker.CampaignSelected);
 
-            var ad = Add<AdMessage>("Full Version Ad", root);
+            var ad = Add<AdMessage>("Full Version Ad", root.transform);
             ad.siteURL = SiteUrl;
             ad.playstoreURL = FullVersionUrl;
             ad.canvas = Obj("Ad Canvas", ad.gameObject);
@@ -427,7 +415,7 @@ static class MenuChoiceScenes
         }
         else
         {
-            var menu = Add<SelectMissionMenu>("Missions", root);
+            var menu = Add<SelectMissionMenu>("Missions", root.transform);
             menu.earth = earth;
             menu.lookAt = earth.transform;
             menu.layout = Layout("Mission List", menu.gameObject, missionItem);

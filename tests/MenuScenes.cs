@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Scenes;
 
 class MenuScenes
 {
@@ -26,20 +27,8 @@ class MenuScenes
     // Registers the prefabs and scenes ("FirstCheck" first) and launches the game: Unity loads the first scene.
     public void Launch()
     {
-        var loading = Add<LoadingScreen>("LoadingCanvas", Asset());
-        loading.showHideUI = Add<ShowHideUIElement>("Panel", loading.gameObject);
-        loading.panelImg = loading.showHideUI.gameObject.AddComponent<Image>();
-        loading.loadingIconImg = Add<Image>("Icon", loading.showHideUI.gameObject);
-        loading.loadingTxt = Add<Text>("Text", loading.showHideUI.gameObject);
-        Host.RegisterPrefab("LoadingCanvas", loading.gameObject);
-
-        var msg = Add<WindowMessage>("MsgWindow", Asset());
-        msg.titleTxt = Add<Text>("Title", msg.gameObject);
-        msg.msgTxt = Add<Text>("Message", msg.gameObject);
-        msg.footTxt = Add<Text>("Foot", msg.gameObject);
-        msg.centerIcon = Add<Image>("Icon", msg.gameObject);
-        msg.nukeSprite = new Sprite();
-        Host.RegisterPrefab("MsgWindow", msg.gameObject);
+        LoadingCanvasPrefab();
+        MsgWindowPrefab();
 
         Host.RegisterScene("FirstCheck", BuildBoot);
         Host.RegisterScene("TitleScreen", BuildTitle);
@@ -78,36 +67,16 @@ class MenuScenes
     }
 
     // ---- building blocks ----
-    static GameObject Asset()
-    {
-        var holder = new GameObject("(assets)");
-        holder.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(holder);
-        return holder;
-    }
-
-    static GameObject Obj(string name, GameObject parent)
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static T Add<T>(string name, GameObject parent) where T : Component
-    {
-        return Obj(name, parent).AddComponent<T>();
-    }
-
     static Button Btn(string name, GameObject parent, UnityAction onClick)
     {
-        var b = Add<Button>(name, parent);
+        var b = Add<Button>(name, parent.transform);
         b.onClick.AddListener(onClick);
         return b;
     }
 
     static Toggle Tgl(string name, GameObject parent, UnityAction<bool> onChanged)
     {
-        var t = Add<Toggle>(name, parent);
+        var t = Add<Toggle>(name, parent.transform);
         t.onValueChanged.AddListener(onChanged);
         return t;
     }
@@ -122,33 +91,33 @@ class MenuScenes
 
     void BuildTitle()
     {
-        var root = Obj("TitleScene", null);
+        var root = Child("TitleScene", null);
         root.SetActive(false);
-        Add<AudioSource>("Audio", root).gameObject.AddComponent<AudioHolder>();
-        var fade = Add<FadeInOut>("Fade", root);
-        Add<GameInput>("GameInput", root);
+        Add<AudioSource>("Audio", root.transform).gameObject.AddComponent<AudioHolder>();
+        var fade = Add<FadeInOut>("Fade", root.transform);
+        Add<GameInput>("GameInput", root.transform);
 
-        music = Add<AudioSource>("Music", root).gameObject.AddComponent<MusicController>();
+        music = Add<AudioSource>("Music", root.transform).gameObject.AddComponent<MusicController>();
         music.playStageMusic = false;
         var pack = music.gameObject.AddComponent<MusicPackSelector>();
         pack.music = music;
         pack.specialMisisons = music.gameObject.AddComponent<MusicContainer>();
         pack.specialMisisons.inGameMusics = new[] { new AudioClip() };
 
-        title = Add<TitleScreen>("Title", root);
+        title = Add<TitleScreen>("Title", root.transform);
         title.fade = fade;
-        title.versionTxt = Add<Text>("Version", title.gameObject);
-        title.titleMenu = Obj("TitleMenu", title.gameObject);
+        title.versionTxt = Add<Text>("Version", title.transform);
+        title.titleMenu = Child("TitleMenu", title.transform);
         title.titleMenu.SetActive(false);
         campaignBtn = Btn("Campaign", title.titleMenu, title.StartGampaignMode);
         survivalBtn = Btn("Survival", title.titleMenu, title.StartSurvivalMode);
         freeFlightBtn = Btn("FreeFlight", title.titleMenu, title.StartFreeFlightMode);
         optionsBtn = Btn("Options", title.titleMenu, title.Options);
 
-        options = title.options = Add<OptionScreen>("Options", root);
+        options = title.options = Add<OptionScreen>("Options", root.transform);
         options.titleScreen = title;
         options.fade = fade;
-        var group = options.btnGroup = Obj("OptionButtons", options.gameObject);
+        var group = options.btnGroup = Child("OptionButtons", options.transform);
         options.sndTgl = Tgl("Sound", group, options.SoundToggle);
         options.mscTgl = Tgl("Music", group, options.MusicTottle);
         options.atmTgl = Tgl("Clouds", group, options.AtmToggle);
@@ -156,49 +125,49 @@ class MenuScenes
         options.accelTgl = Tgl("Accelerometer", group, options.AccelTgl);
         options.invtTgl = Tgl("Invert", group, options.InvertControl);
         options.expCtrlTgl = Tgl("Advanced", group, options.ToggleAdvControl);
-        options.slider = Add<Slider>("Sensitivity", group);
+        options.slider = Add<Slider>("Sensitivity", group.transform);
         options.slider.onValueChanged.AddListener(options.SensibilityChanged);
         qualityBtn = Btn("Quality", group, options.ChooseGraphicsQuality);
         resetBtn = Btn("ResetProfiles", group, options.ConfirmReset);
         optionsBackBtn = Btn("Back", group, options.Back);
 
-        quality = options.qualitySelect = Add<QualitySelecttion>("QualityCanvas", root);
+        quality = options.qualitySelect = Add<QualitySelecttion>("QualityCanvas", root.transform);
         quality.canvas = quality.gameObject;
-        quality.panel = Obj("Panel", quality.canvas);
-        quality.alert = Obj("Alert", quality.canvas);
+        quality.panel = Child("Panel", quality.canvas.transform);
+        quality.alert = Child("Alert", quality.canvas.transform);
         quality.toggles = new[] { Tgl("Low", quality.panel, quality.SetLow), Tgl("Medium", quality.panel, quality.SetMedium),
                                   Tgl("High", quality.panel, quality.SetHigh) };
 
-        confirm = options.confirmDiag = Add<ConfirmDialog>("ConfirmDialog", root);
-        confirm.msgTxt = Add<Text>("Message", confirm.gameObject);
+        confirm = options.confirmDiag = Add<ConfirmDialog>("ConfirmDialog", root.transform);
+        confirm.msgTxt = Add<Text>("Message", confirm.transform);
         yesBtn = Btn("Yes", confirm.gameObject, confirm.Yes);
         noBtn = Btn("No", confirm.gameObject, confirm.No);
 
-        options.about = title.about = Add<About>("About", root);
-        title.moreGames = Add<MoreGamesScreen>("MoreGames", root);
-        title.chooseController = Add<ChooseControllerUI>("ChooseController", root);
+        options.about = title.about = Add<About>("About", root.transform);
+        title.moreGames = Add<MoreGamesScreen>("MoreGames", root.transform);
+        title.chooseController = Add<ChooseControllerUI>("ChooseController", root.transform);
 
-        profiles = title.profileScr = Add<ProfileNewUI>("Profiles", root);
+        profiles = title.profileScr = Add<ProfileNewUI>("Profiles", root.transform);
         slots = new ProfileButton[3];
         for (int i = 0; i < slots.Length; i++)
         {
-            var slot = slots[i] = Add<ProfileButton>("Profile" + i, profiles.gameObject);
-            slot.statTxt = Add<Text>("Stat", slot.gameObject);
-            slot.centerTxt = Add<Text>("Center", slot.gameObject);
-            slot.icon = Add<Image>("Icon", slot.gameObject);
+            var slot = slots[i] = Add<ProfileButton>("Profile" + i, profiles.transform);
+            slot.statTxt = Add<Text>("Stat", slot.transform);
+            slot.centerTxt = Add<Text>("Center", slot.transform);
+            slot.icon = Add<Image>("Icon", slot.transform);
             slot.centerBtn = Btn("Pick", slot.gameObject, slot.BtnAction);
             slot.eraseBtn = Btn("Erase", slot.gameObject, slot.DelAction);
         }
         profiles.profileBtns = slots;
 
-        tutorialPrompt = Add<TouchToTutorial>("TutorialPrompt", root);
+        tutorialPrompt = Add<TouchToTutorial>("TutorialPrompt", root.transform);
         tutorialPrompt.gameObject.SetActive(false);
         tutorialPrompt.fade = fade;
         tutorialPrompt.chooseController = title.chooseController;
-        tutorialPrompt.versionTxt = Add<Text>("Version", tutorialPrompt.gameObject);
+        tutorialPrompt.versionTxt = Add<Text>("Version", tutorialPrompt.transform);
         title.onTutorial.AddListener(tutorialPrompt.Show);
 
-        var logo = Add<LogoScreen>("Logo", root);
+        var logo = Add<LogoScreen>("Logo", root.transform);
         logo.hProp = 0.5f;
         logo.duration = 2f;
         logo.fade = fade;
@@ -210,18 +179,18 @@ class MenuScenes
     // The in-flight options of a mission scene.
     void BuildInGameOptions()
     {
-        var root = Obj("MissionScene", null);
+        var root = Child("MissionScene", null);
         root.SetActive(false);
-        Add<AudioSource>("Audio", root).gameObject.AddComponent<AudioHolder>();
-        Add<GameInput>("GameInput", root);
-        inGameOptions = Add<InGameOptions>("InGameOptions", root);
-        var canvas = inGameOptions.optionsCanvas = Obj("OptionsCanvas", root);
+        Add<AudioSource>("Audio", root.transform).gameObject.AddComponent<AudioHolder>();
+        Add<GameInput>("GameInput", root.transform);
+        inGameOptions = Add<InGameOptions>("InGameOptions", root.transform);
+        var canvas = inGameOptions.optionsCanvas = Child("OptionsCanvas", root.transform);
         inGameOptions.tchTgl = Tgl("Touch", canvas, inGameOptions.ToggleTouch);
         inGameOptions.accTgl = Tgl("Accelerometer", canvas, inGameOptions.ToggleAccel);
         inGameOptions.advTgl = Tgl("Advanced", canvas, inGameOptions.ToggleAdv);
         inGameOptions.invTgl = Tgl("Invert", canvas, inGameOptions.ToggleInvert);
-        inGameOptions.accelTxt = Add<Text>("AccelText", canvas);
-        inGameOptions.sensSlider = Add<Slider>("Sensitivity", canvas);
+        inGameOptions.accelTxt = Add<Text>("AccelText", canvas.transform);
+        inGameOptions.sensSlider = Add<Slider>("Sensitivity", canvas.transform);
         inGameOptions.sensSlider.onValueChanged.AddListener(inGameOptions.SetSensitivity);
         root.SetActive(true);
     }

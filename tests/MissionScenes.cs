@@ -16,6 +16,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Survival;
 using Object = UnityEngine.Object;
+using static Scenes;
 
 // The parts of a loaded mission scene.
 public class MissionRig
@@ -76,19 +77,6 @@ public static class MissionScenes
 
     // ---------------------------------------------------------------- building blocks
 
-    public static T Add<T>(string name, Transform parent) where T : Component
-    {
-        return Child(name, parent).AddComponent<T>();
-    }
-
-    public static GameObject Child(string name, Transform parent, Vector3 localPosition = default(Vector3))
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = localPosition;
-        return go;
-    }
-
     static GameObject assets;
 
     // Prefabs and other assets live outside every scene: kept under an inactive holder that scene loads leave alone.
@@ -96,12 +84,7 @@ public static class MissionScenes
     {
         get
         {
-            if (assets == null)
-            {
-                assets = new GameObject("Assets");
-                assets.SetActive(false);
-                Object.DontDestroyOnLoad(assets);
-            }
+            if (assets == null) assets = Holder("Assets");
             return assets.transform;
         }
     }
@@ -958,12 +941,7 @@ public static class MissionScenes
     // mission screen and the title (empty: the tests look only at which one is loaded).
     public static void Exits()
     {
-        var loading = Add<LoadingScreen>("LoadingCanvas", Assets);
-        loading.showHideUI = Add<ShowHideUIElement>("Panel", loading.transform);
-        loading.panelImg = loading.showHideUI.gameObject.AddComponent<Image>();
-        loading.loadingIconImg = Add<Image>("Icon", loading.showHideUI.transform);
-        loading.loadingTxt = Add<Text>("Text", loading.showHideUI.transform);
-        Host.RegisterPrefab("LoadingCanvas", loading.gameObject);
+        LoadingCanvasPrefab();
         Host.RegisterScene("MissionScreen", () => { });
         Host.RegisterScene("TitleScreen", () => { });
     }

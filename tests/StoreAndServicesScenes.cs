@@ -9,36 +9,28 @@ using AD;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using static Scenes;
 
 static class StoreAndServicesScenes
 {
     // ---- building blocks ----
     public static GameObject Obj(string name, GameObject parent = null, bool ui = false)
     {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform, false);
+        var go = Child(name, parent != null ? parent.transform : null);
         if (ui) go.AddComponent<RectTransform>();
         return go;
     }
 
-    public static T Add<T>(string name, GameObject parent) where T : Component
-    {
-        return Obj(name, parent, true).AddComponent<T>();
-    }
-
     public static Text Label(string name, GameObject parent, string text = "")
     {
-        var t = Add<Text>(name, parent);
+        var t = Add<Text>(name, parent.transform, true);
         t.text = text;
         return t;
     }
 
     public static GameObject Prefab(string path)
     {
-        var holder = new GameObject(path + " (asset)");
-        holder.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(holder);
-        var go = Obj(path, holder, true);
+        var go = Obj(path, Holder(path + " (asset)"), true);
         Host.RegisterPrefab(path, go);
         return go;
     }
@@ -61,17 +53,6 @@ static class StoreAndServicesScenes
     }
 
     // ---- popups from Resources ----
-    public static void MsgWindowPrefab()
-    {
-        var go = Prefab("MsgWindow");
-        var w = go.AddComponent<WindowMessage>();
-        w.titleTxt = Label("Title", go);
-        w.msgTxt = Label("Message", go);
-        w.footTxt = Label("Foot", go);
-        w.centerIcon = Add<Image>("Icon", go);
-        w.nukeSprite = new Sprite();
-    }
-
     public static ItemInfo Item(string id, string name, ItemInfo.ItemType type)
     {
         return new ItemInfo { id = id, name = name, description = name, itemType = type, isPack = type == ItemInfo.ItemType.PACK };
@@ -93,19 +74,19 @@ static class StoreAndServicesScenes
         store.canvas = Obj("Canvas", go, true);
         store.canvas.SetActive(false);
 
-        store.itemsPanel = Add<ItemsPanel>("Items", store.canvas);
-        var marker = store.itemsPanel.pageMarker = Add<PageMarker>("Pages", store.itemsPanel.gameObject);
+        store.itemsPanel = Add<ItemsPanel>("Items", store.canvas.transform, true);
+        var marker = store.itemsPanel.pageMarker = Add<PageMarker>("Pages", store.itemsPanel.transform, true);
         marker.currentPageSpt = new Sprite();
         marker.otherPageSpt = new Sprite();
         marker.marks = new Image[3];
         store.itemsPanel.storeItemsButtons = new StoreItem[3];
         for (int i = 0; i < 3; i++)
         {
-            marker.marks[i] = Add<Image>("Mark" + i, marker.gameObject);
-            var b = store.itemsPanel.storeItemsButtons[i] = Add<StoreItem>("Item" + i, store.itemsPanel.gameObject);
-            b.image = Add<Image>("Image", b.gameObject);
-            b.alreadyHaveImage = Add<Image>("Owned", b.gameObject);
-            b.priceBg = Add<Image>("PriceBg", b.gameObject);
+            marker.marks[i] = Add<Image>("Mark" + i, marker.transform, true);
+            var b = store.itemsPanel.storeItemsButtons[i] = Add<StoreItem>("Item" + i, store.itemsPanel.transform, true);
+            b.image = Add<Image>("Image", b.transform, true);
+            b.alreadyHaveImage = Add<Image>("Owned", b.transform, true);
+            b.priceBg = Add<Image>("PriceBg", b.transform, true);
             b.name = Label("Name", b.gameObject);
             b.price = Label("Price", b.gameObject);
             b.newTag = Obj("New", b.gameObject, true);
@@ -113,7 +94,7 @@ static class StoreAndServicesScenes
 
         store.lockedWaitingPanel = Obj("Waiting", store.canvas, true);
         store.lockedWaitingPanel.SetActive(false);
-        var dialog = store.confirmDialog = Add<ConfirmDialogUI>("Confirm", store.canvas);
+        var dialog = store.confirmDialog = Add<ConfirmDialogUI>("Confirm", store.canvas.transform, true);
         dialog.msgTxt = Label("Message", dialog.gameObject);
         dialog.titleTxt = Label("Title", dialog.gameObject);
         dialog.yesTxt = Label("Yes", dialog.gameObject, "Buy");
@@ -123,13 +104,13 @@ static class StoreAndServicesScenes
     // The menu's store button.
     public static ShowStoreCallbacks StoreButton(GameObject menu)
     {
-        return Add<ShowStoreCallbacks>("StoreButton", menu);
+        return Add<ShowStoreCallbacks>("StoreButton", menu.transform, true);
     }
 
     // The hangar's starter pack offer.
     public static StarterPackStore StarterPack(GameObject menu)
     {
-        var s = Add<StarterPackStore>("StarterPack", menu);
+        var s = Add<StarterPackStore>("StarterPack", menu.transform, true);
         s.canvas = Obj("Canvas", s.gameObject, true);
         s.storeBtn = Obj("StoreButton", s.gameObject, true);
         s.btnImg = s.storeBtn.AddComponent<Image>();
@@ -146,7 +127,7 @@ static class StoreAndServicesScenes
 
     public static CoinsManager Coins(GameObject parent)
     {
-        var c = Add<CoinsManager>("Coins", parent);
+        var c = Add<CoinsManager>("Coins", parent.transform, true);
         c.gameObject.AddComponent<AudioSource>();
         c.getCoinBtns = Obj("GetCoins", c.gameObject, true);
         c.canvRends = new[] { c.getCoinBtns.AddComponent<CanvasRenderer>() };
@@ -244,9 +225,9 @@ static class StoreAndServicesScenes
     public static GPlayMenu GooglePlayBox()
     {
         var root = SceneRoot("Title");
-        var menu = Add<GPlayMenu>("GooglePlay", root);
+        var menu = Add<GPlayMenu>("GooglePlay", root.transform, true);
         menu.boxText = Label("Box", menu.gameObject);
-        menu.iconImg = Add<Image>("Icon", menu.gameObject);
+        menu.iconImg = Add<Image>("Icon", menu.transform, true);
         menu.loggedSptGPlay = new Sprite { name = "logged" };
         menu.offlineSptGPlay = new Sprite { name = "offline" };
         menu.showAtStart = true;
