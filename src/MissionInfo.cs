@@ -391,6 +391,7 @@ public class MissionInfo : MonoBehaviour
         if (gameObject.activeInHierarchy && gameObject != null && showingDialog)
         {
             StartCoroutine("CHideDialog");
+            StopCoroutine("CenterOnScreen");
             showingDialog = false;
         }
     }

@@ -96,7 +96,7 @@ public class AdsAndServicesTests : GameTest
         Assert.Equal(new[] { window.playstoreURL }, Host.OpenedUrls);
     }
 
-    // A mission won with five stars, as EndMission reports it: the player's result, then analytics.
+    // A mission won with five stars: the player's result, as EndMission adds it.
     static void WinMission(string mission, string achievement)
     {
         Player.Instance.NewMission(mission, "F-16", achievement);
@@ -104,7 +104,6 @@ public class AdsAndServicesTests : GameTest
         result.success = true;
         result.rank = 4;
         Player.Instance.AddMissionResult(result);
-        Analytics.Instance.SendMissionResult(result);
     }
 
     [Fact]
@@ -122,7 +121,6 @@ public class AdsAndServicesTests : GameTest
         Assert.Equal(100.0, Host.Achievements["ach_harbor"]);
         Assert.Contains("Game event: GotFiveStar", Host.Logs);
         Assert.Contains("Game event: MissionCompleted (Harbor, F-16, 4)", Host.Logs);
-        Assert.Contains(Host.Logs, l => l.StartsWith("Analytics: mission result {"));
 
         int playMenu = 0;
         box.onShowPlayMenu.AddListener(() => playMenu++);

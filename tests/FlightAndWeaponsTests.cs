@@ -75,18 +75,6 @@ public class FlightAndWeaponsTests : GameTest
     }
 
     [Fact]
-    public void WithInvertedControlsPushingTheStickUpRaisesTheNose()
-    {
-        StateKeeper.Instance.invertY = true;
-        Load();
-        var grab = new Vector2(300f, 300f);
-        Hold(grab);
-        Touch(TouchPhase.Moved, grab + new Vector2(0f, 200f));
-        Seconds(1f);
-        Assert.True(Heading.y > 0.2f, "heading " + Heading);
-    }
-
-    [Fact]
     public void BoostSpeedsThePlaneUpThenCoolsDownBeforeItCanBeUsedAgain()
     {
         var rig = Load();

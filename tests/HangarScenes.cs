@@ -121,7 +121,7 @@ public class HangarScenes
         Reached(Host.RunUntil(() => AirplaneStore.Instance.priceTransf.gameObject.activeSelf, 300));
     }
 
-    public static bool WeaponsStoreOpen { get { return WeaponsStore.Instance.canvas.activeSelf; } }
+    public static bool WeaponsStoreOpen { get { return WeaponsStore.Instance.storeCam.gameObject.activeSelf; } }
 
     public static void Click(Button button)
     {

@@ -1,7 +1,7 @@
 /*
  * Base of the items of UIListHorizontalLayout. Setup keeps the item's index and the layout's
  * callback, which OnClick calls with that index; the layout tells the item when it gains or loses
- * focus, where it sits in the list and from which side it slides in.
+ * focus and where it sits in the list (the side it slides in from is not kept).
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,7 +17,6 @@ namespace MELVOLIO
         protected int index;
         protected Action<int> selectedCallback;
         protected bool focused;
-        protected int slideDirection;
         protected Vector2 listPosition;
 
         public bool IsFocused
@@ -27,7 +26,6 @@ namespace MELVOLIO
 
         public Vector2 ListPosition
         {
-            get { return listPosition; }
             set { listPosition = value; }
         }
 
@@ -58,7 +56,6 @@ namespace MELVOLIO
 
         public void SetSlideDirection(int direction)
         {
-            slideDirection = direction;
         }
     }
 }

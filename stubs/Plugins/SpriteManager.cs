@@ -12,11 +12,9 @@ public class SpriteManager : MonoBehaviour
         public Vector2 size;
         // Atlas cell in pixels: left, bottom, width, height.
         public Rect cell;
-        public bool billboarded;
-        public Vector3 position;
 
-        // Takes the client's transform, as the batcher does before drawing.
-        public void Transform() { position = client.transform.position; }
+        // Takes the client's transform, as the batcher does before drawing (nothing is drawn here).
+        public void Transform() { }
     }
 
     // In draw order: the last is in front.
@@ -26,7 +24,7 @@ public class SpriteManager : MonoBehaviour
 
     public Sprite AddSprite(GameObject client, float width, float height, int left, int bottom, int pixelWidth, int pixelHeight, bool billboarded)
     {
-        Sprite sprite = new Sprite { client = client, size = new Vector2(width, height), cell = new Rect(left, bottom, pixelWidth, pixelHeight), billboarded = billboarded };
+        Sprite sprite = new Sprite { client = client, size = new Vector2(width, height), cell = new Rect(left, bottom, pixelWidth, pixelHeight) };
         sprite.Transform();
         sprites.Add(sprite);
         return sprite;

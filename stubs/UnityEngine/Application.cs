@@ -10,15 +10,11 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static string persistentDataPath { get { return Host.persistentDataPath; } }
-        public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
 
         public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
-        public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
         public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
         public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return SceneManager.LoadSceneAsync(index); }
-        public static AsyncOperation LoadLevelAsync(string name) { return SceneManager.LoadSceneAsync(name); }
 
         public static void OpenURL(string url)
         {

@@ -52,15 +52,11 @@ namespace UnityEngine
         internal float m_progress;
         public bool isDone { get { return m_done; } }
         public float progress { get { return m_progress; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             m_done = true;
             m_progress = 1f;
-            completed?.Invoke(this);
         }
     }
 

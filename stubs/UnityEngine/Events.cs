@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.Events — UnityAction delegates and UnityEvent with runtime listeners
-// (AddListener/RemoveListener/RemoveAllListeners/Invoke). Inspector-wired (persistent) listeners do not exist here.
+// (AddListener/Invoke). Inspector-wired (persistent) listeners do not exist here.
 using System;
 using System.Collections.Generic;
 
@@ -18,17 +18,13 @@ namespace UnityEngine.Events
 
         internal List<Delegate> Listeners { get { return listeners ?? (listeners = new List<Delegate>()); } }
         internal void Add(Delegate d) { if (d != null) Listeners.Add(d); }
-        internal void Remove(Delegate d) { Listeners.Remove(d); }
         internal Delegate[] Snapshot() { return Listeners.ToArray(); }
-        public void RemoveAllListeners() { Listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
     }
 
@@ -36,23 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Snapshot()) a(arg0, arg1); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Remove(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> a in Snapshot()) a(arg0, arg1, arg2); }
     }
 }

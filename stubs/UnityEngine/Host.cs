@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Host, the stand-in-only entry a test or the example uses to play Unity's part:
-// reset the engine, register scenes and prefabs, step frames, pause/focus the application, and read the log,
+// reset the engine, register scenes and prefabs, step frames, pause the application, and read the log,
 // the opened URLs and whether the game asked to quit. Not a Unity type.
 using System;
 using System.Collections.Generic;
@@ -74,7 +74,6 @@ namespace UnityEngine
         }
 
         public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused); }
-        public static void Focus(bool focused) { SendToAll("OnApplicationFocus", focused); }
 
         static void SendToAll(string message, bool value)
         {

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         internal bool m_awoken, m_onEnableCalled, m_started;
 
-        public bool useGUILayout { get; set; } = true;
-
         public static void print(object message) { Debug.Log(message); }
 
         // ---- coroutines ----
@@ -33,7 +31,6 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopCoroutine(routine); }
         public void StopCoroutine(IEnumerator routine) { if (routine != null) Host.StopCoroutines(this, c => c.root == routine); }
         public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
         // ---- invoke (scaled time) ----
         public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }

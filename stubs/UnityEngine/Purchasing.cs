@@ -103,7 +103,7 @@ namespace UnityEngine.Purchasing
 
             public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
 
-            // Restores what the store holds receipts for: nothing, unless a test approved a purchase.
+            // Restores nothing (no purchase is handed back) and reports the restore as done.
             public void RestoreTransactions(Action<bool> callback) { if (callback != null) callback(true); }
         }
     }

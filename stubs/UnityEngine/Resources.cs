@@ -59,14 +59,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Finish();
-            return op;
-        }
-
         static string FindFile(string key)
         {
             string root = Host.ResourcesRoot;

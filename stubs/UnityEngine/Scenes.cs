@@ -19,7 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return m_name; } }
         public int buildIndex { get { return m_buildIndex; } }
-        public bool isLoaded { get { return m_handle != 0 && Host.loadedScenes.Contains(m_handle); } }
         public bool IsValid() { return m_handle != 0; }
         public static bool operator ==(Scene a, Scene b) { return a.m_handle == b.m_handle; }
         public static bool operator !=(Scene a, Scene b) { return a.m_handle != b.m_handle; }
@@ -30,7 +29,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         public static Scene GetActiveScene() { return Host.activeScene; }
@@ -52,12 +50,11 @@ namespace UnityEngine.SceneManagement
 
         internal static void Raise(Scene unloaded, Scene loaded, LoadSceneMode mode, Scene oldActive)
         {
-            if (unloaded.IsValid()) sceneUnloaded?.Invoke(unloaded);
             sceneLoaded?.Invoke(loaded, mode);
             if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(oldActive, loaded);
         }
 
-        internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
+        internal static void ClearEvents() { sceneLoaded = null; activeSceneChanged = null; }
     }
 }
 
@@ -106,7 +103,6 @@ namespace UnityEngine
         {
             foreach (var load in pendingLoads.ToArray())
             {
-                if (!load.op.allowSceneActivation) continue;
                 pendingLoads.Remove(load);
                 Scene old = activeScene, unloaded = default(Scene);
                 if (load.mode == LoadSceneMode.Single)

@@ -10,9 +10,7 @@ namespace UnityEngine
         public static ISocialPlatform Active { get; set; } = new Local();
         public static ILocalUser localUser { get { return Active.localUser; } }
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
-        public static void ReportScore(long score, string board, Action<bool> callback) { Active.ReportScore(score, board, callback); }
         public static void ShowAchievementsUI() { Active.ShowAchievementsUI(); }
-        public static void ShowLeaderboardUI() { Active.ShowLeaderboardUI(); }
     }
 }
 
@@ -34,9 +32,7 @@ namespace UnityEngine.SocialPlatforms
     {
         ILocalUser localUser { get; }
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void ReportScore(long score, string board, Action<bool> callback);
         void ShowAchievementsUI();
-        void ShowLeaderboardUI();
     }
 
     public class Local : ISocialPlatform, ILocalUser
@@ -58,8 +54,6 @@ namespace UnityEngine.SocialPlatforms
             if (callback != null) callback(authenticated);
         }
 
-        public void ReportScore(long score, string board, Action<bool> callback) { if (callback != null) callback(authenticated); }
         public void ShowAchievementsUI() { }
-        public void ShowLeaderboardUI() { }
     }
 }

@@ -5,7 +5,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading;
 
 namespace UnityEngine
@@ -16,8 +15,6 @@ namespace UnityEngine
 
         public string error { get; private set; }
         public byte[] bytes { get; private set; } = new byte[0];
-        public string text => Encoding.UTF8.GetString(bytes);
-        public bool isDone => finished.WaitOne(0);
         public override bool keepWaiting => !finished.WaitOne(TimeSpan.FromSeconds(Host.FrameTime));
 
         public WWW(string url)
