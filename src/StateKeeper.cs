@@ -53,7 +53,7 @@ public class StateKeeper : MonoBehaviour
 	public bool invertY = false;
 	public bool advancedControls = false;
 	public string lang = "en-US";
-	public int langIdx = 0;
+	public int langIdx = 1;
 
 	// Session state
 	private gameMode mode = gameMode.CAMPAIGN;

@@ -137,4 +137,24 @@ public class LanguageAndLinksTests : GameTest
         Assert.True(Shown("Globe Canvas"));
         Assert.Equal(0, Player.Instance.NextMissionID);
     }
+
+    // The debug tools: ChangeLangTest's square button in the top-right corner, SceneSelect's buttons stacked from the
+    // top-left corner (20 high each).
+    [Fact]
+    public void DebugTools_TheLanguageButtonSwitchesToPortuguese_AndASceneButtonLoadsItsScene()
+    {
+        Host.RegisterScene("Tools", () =>
+        {
+            Make("Language", typeof(ChangeLangTest));
+            Make("Scenes", typeof(SceneSelect)).GetComponent<SceneSelect>().levelNames = new[] { Title, CreditsScene };
+        });
+        Host.RegisterScene(Title, () => { });
+        Host.RegisterScene(CreditsScene, () => { });
+        Open("Tools");
+
+        ClickGui(Screen.width - 10, 10);
+        Assert.Equal("pt-BR", StateKeeper.Instance.lang);
+        ClickGui(10, 30);
+        Assert.Equal(CreditsScene, SceneManager.GetActiveScene().name);
+    }
 }

@@ -1,5 +1,5 @@
 // J3 profiles (create, pick, delete; the picked profile's money and stats come back) and J4 options (saved, back at
-// the next start; reset profiles asks first).
+// the next start; reset profiles asks first; the older title menu and its options screen).
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -167,5 +167,41 @@ public class ProfileAndOptionsTests : GameTest
         MenuScenes.Click(scenes.campaignBtn);
         Assert.False(scenes.slots[0].eraseBtn.gameObject.activeSelf);
         Assert.False(Player.Instance.ExistID(0));
+    }
+
+    // The older title menu (MenuCursor, buttons 300x50 from a third of the screen down, 55 apart) and its options
+    // screen (InputMenu: rows 50/768 of the screen high from 30% across and down; Sound's "Off" after a 125-wide
+    // label and a 50-wide "On"; "OK" in the seventh row), clicked through their GUI.
+    [Fact]
+    public void OlderMenu_BackFromProfilesGivesTheMenuBack_AndItsOptionsScreenTurnsSoundOff()
+    {
+        MenuCursor menu = null;
+        Host.RegisterScene("OldTitle", () =>
+        {
+            var profiles = Make("Profiles", typeof(ProfileScreen)).GetComponent<ProfileScreen>();
+            profiles.profileBtns = new ProfileButton[0];
+            menu = Make("Menu", typeof(MenuCursor)).GetComponent<MenuCursor>();
+            menu.cursor = new Texture2D(16, 16);
+            menu.menuItems = new[] { new CMenuItem { name = "Play" }, new CMenuItem { name = "Options" } };
+            menu.profileScr = profiles;
+        });
+        Host.RegisterScene("InputScreen", () => Make("Options", typeof(InputMenu)));
+        Host.RegisterScene(StateKeeper.Instance.TitleScreenName, () => { });
+        MenuChoiceScenes.Open("OldTitle");
+
+        MenuChoiceScenes.ClickGui(640, 265);
+        Assert.True(menu.profileScr.gameObject.activeSelf);
+        Assert.False(menu.enabled);
+        MenuScenes.PressEscape();
+        Assert.False(menu.profileScr.gameObject.activeSelf);
+        Assert.True(menu.enabled && menu.showButtons);
+
+        MenuChoiceScenes.ClickGui(640, 320);
+        Assert.Equal("InputScreen", SceneManager.GetActiveScene().name);
+        float row = 50f * 720 / 768;
+        MenuChoiceScenes.ClickGui(384 + 200, 216 + row / 2);
+        Assert.False(StateKeeper.Instance.SoundOn);
+        MenuChoiceScenes.ClickGui(384 + 60, 216 + 6.5f * row);
+        Assert.Equal(StateKeeper.Instance.TitleScreenName, SceneManager.GetActiveScene().name);
     }
 }

@@ -1,5 +1,13 @@
 // Stand-in for the Unity engine: immediate-mode GUI. Nothing is drawn; GUI.Button answers a mouse release inside
 // its rect (GUI coordinates: origin top-left, inside the current group); text fields return their text unchanged.
+// GUILayout places controls by a fixed layout, so that a host can work out where a control sits:
+// - a layout cursor starts at (0,0) of each GUI.BeginGroup, and of the top level before each OnGUI call;
+// - at top level and in BeginVertical controls stack downward; in BeginHorizontal they go left to right, and
+//   EndHorizontal moves down by the row's tallest control and back to the row's left edge;
+// - a Label or Button is max(MinWidth, 10 per character of its text) wide, a HorizontalSlider max(MinWidth, 100);
+//   each is max(MinHeight, 20) high; nothing stretches;
+// - Button answers a mouse release inside it as GUI.Button does; HorizontalSlider returns the value under the
+//   mouse x when the mouse is released inside it, else its value.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,7 +23,11 @@ namespace UnityEngine
     }
 
     [System.Serializable] public class GUIStyle { public int fontSize; }
-    public class GUILayoutOption { }
+    public class GUILayoutOption
+    {
+        internal bool isWidth;
+        internal float value;
+    }
 
     public class GUISkin : Object
     {
@@ -35,7 +47,10 @@ namespace UnityEngine
     public static class GUI
     {
         static GUISkin skinSet, defaultSkin;
-        static readonly Stack<Vector2> groups = new Stack<Vector2>();
+        // A group's offset on screen and its layout cursor.
+        internal sealed class Group { public Vector2 offset, at; public bool row; public float rowLeft, rowHeight; }
+        static readonly Stack<Group> groups = new Stack<Group>();
+        static Group top = new Group();
         static string focused = "";
 
         public static Color color = Color.white;
@@ -50,18 +65,26 @@ namespace UnityEngine
             color = Color.white; depth = 0; matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, Vector3.one);
         }
 
-        static bool Clicked(Rect position)
+        internal static void BeginOnGUI() { top = new Group(); }
+        internal static Group Current { get { return groups.Count > 0 ? groups.Peek() : top; } }
+
+        // The mouse in GUI coordinates of the current group.
+        internal static Vector2 Mouse()
         {
-            if (!Input.GetMouseButtonUp(0)) return false;
-            Vector2 offset = groups.Count > 0 ? groups.Peek() : Vector2.zero;
+            Vector2 offset = Current.offset;
             Vector3 mouse = Input.mousePosition;
-            return position.Contains(new Vector2(mouse.x - offset.x, Screen.height - mouse.y - offset.y));
+            return new Vector2(mouse.x - offset.x, Screen.height - mouse.y - offset.y);
+        }
+
+        internal static bool Clicked(Rect position)
+        {
+            return Input.GetMouseButtonUp(0) && position.Contains(Mouse());
         }
 
         public static void BeginGroup(Rect position)
         {
-            Vector2 offset = groups.Count > 0 ? groups.Peek() : Vector2.zero;
-            groups.Push(new Vector2(offset.x + position.x, offset.y + position.y));
+            Vector2 offset = Current.offset;
+            groups.Push(new Group { offset = new Vector2(offset.x + position.x, offset.y + position.y) });
         }
         public static void EndGroup() { if (groups.Count > 0) groups.Pop(); }
 
@@ -83,16 +106,48 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption(); }
-        public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption(); }
-        public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void EndHorizontal() { }
+        const float CharWidth = 10f, SliderWidth = 100f, DefaultHeight = 20f;
+
+        public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption { isWidth = true, value = minWidth }; }
+        public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption { value = minHeight }; }
+
+        public static void BeginHorizontal(params GUILayoutOption[] options)
+        {
+            GUI.Group g = GUI.Current;
+            g.row = true; g.rowLeft = g.at.x; g.rowHeight = 0f;
+        }
+        public static void EndHorizontal()
+        {
+            GUI.Group g = GUI.Current;
+            g.row = false; g.at = new Vector2(g.rowLeft, g.at.y + g.rowHeight);
+        }
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return false; }
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
+
+        public static void Label(string text, params GUILayoutOption[] options) { Place(CharWidth * text.Length, options); }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(Place(CharWidth * text.Length, options)); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return Button(text, options); }
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
+        {
+            Rect r = Place(SliderWidth, options);
+            return GUI.Clicked(r) ? Mathf.Lerp(leftValue, rightValue, (GUI.Mouse().x - r.x) / r.width) : value;
+        }
+
+        // The next control's rect at the cursor; the cursor moves past it.
+        static Rect Place(float width, GUILayoutOption[] options)
+        {
+            float height = DefaultHeight;
+            foreach (GUILayoutOption o in options)
+            {
+                if (o.isWidth) width = Mathf.Max(width, o.value);
+                else height = Mathf.Max(height, o.value);
+            }
+            GUI.Group g = GUI.Current;
+            var r = new Rect(g.at.x, g.at.y, width, height);
+            if (g.row) { g.at.x += width; g.rowHeight = Mathf.Max(g.rowHeight, height); }
+            else g.at.y += height;
+            return r;
+        }
     }
 
     public static class GUIUtility

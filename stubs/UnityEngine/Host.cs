@@ -123,7 +123,10 @@ namespace UnityEngine
         {
             foreach (var mb in behaviours.Where(b => b.m_enabled && b.gameObject.activeInHierarchy).ToArray())
                 if (mb.m_started && !mb.m_destroyed && mb.m_enabled && mb.gameObject.activeInHierarchy && Messages.Has(mb, message))
+                {
+                    if (message == "OnGUI") GUI.BeginOnGUI();
                     Messages.Call(mb, message);
+                }
         }
 
         static void RunDestroys()
