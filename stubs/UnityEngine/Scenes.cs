@@ -48,7 +48,7 @@ namespace UnityEngine.SceneManagement
             return Host.RequestLoad(sceneBuildIndex, "#" + sceneBuildIndex, mode);
         }
 
-        internal static void Raise(Scene unloaded, Scene loaded, LoadSceneMode mode, Scene oldActive)
+        internal static void Raise(Scene loaded, LoadSceneMode mode, Scene oldActive)
         {
             sceneLoaded?.Invoke(loaded, mode);
             if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(oldActive, loaded);
@@ -63,7 +63,6 @@ namespace UnityEngine
     public static partial class Host
     {
         internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
-        internal static readonly HashSet<int> loadedScenes = new HashSet<int>();
         static int nextSceneHandle;
         internal static Scene activeScene = NewScene("", -1), ddolScene = NewScene("DontDestroyOnLoad", -1);
 
@@ -74,7 +73,7 @@ namespace UnityEngine
 
         static void ResetScenes()
         {
-            scenes.Clear(); pendingLoads.Clear(); loadedScenes.Clear();
+            scenes.Clear(); pendingLoads.Clear();
             SceneManager.ClearEvents();
             activeScene = NewScene("", -1);
             ddolScene = NewScene("DontDestroyOnLoad", -1);
@@ -82,9 +81,7 @@ namespace UnityEngine
 
         static Scene NewScene(string name, int index)
         {
-            var s = new Scene { m_handle = ++nextSceneHandle, m_name = name, m_buildIndex = index };
-            loadedScenes.Add(s.m_handle);
-            return s;
+            return new Scene { m_handle = ++nextSceneHandle, m_name = name, m_buildIndex = index };
         }
 
         internal static AsyncOperation RequestLoad(int index, string what, LoadSceneMode mode)
@@ -104,14 +101,12 @@ namespace UnityEngine
             foreach (var load in pendingLoads.ToArray())
             {
                 pendingLoads.Remove(load);
-                Scene old = activeScene, unloaded = default(Scene);
+                Scene old = activeScene;
                 if (load.mode == LoadSceneMode.Single)
                 {
                     foreach (var go in gameObjects.Where(g => g.transform.parent == null && g.m_scene != ddolScene).ToArray())
                         go.DestroyTree();
                     pendingDestroys.RemoveAll(d => d.Key == null);
-                    foreach (int h in loadedScenes.ToArray()) if (h != ddolScene.m_handle) loadedScenes.Remove(h);
-                    unloaded = old;
                 }
                 Scene s = NewScene(scenes[load.index].Key, load.index);
                 activeScene = s;
@@ -119,7 +114,7 @@ namespace UnityEngine
                 try { scenes[load.index].Value(); }
                 catch (Exception e) { Debug.LogException(e); }
                 if (load.mode == LoadSceneMode.Additive) activeScene = old;
-                SceneManager.Raise(unloaded, s, load.mode, old);
+                SceneManager.Raise(s, load.mode, old);
                 load.op.Finish();
             }
         }
