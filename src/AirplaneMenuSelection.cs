@@ -239,6 +239,7 @@ public class AirplaneMenuSelection : MonoBehaviour
 
     public void Show()
     {
+        StopCoroutine("Hiding");
         horizontalLayout.hidden = false;
 
         Vector3 finalPos = new Vector3(startPos.x, startPos.y, startPos.z);
@@ -255,7 +256,7 @@ public class AirplaneMenuSelection : MonoBehaviour
 
     public void Hide()
     {
-        horizontalLayout.hidden = true;
+        horizontalLayout.hidden = false;
 
 
         Vector3 finalPos = new Vector3(startPos.x, startPos.y, startPos.z);
@@ -269,7 +270,11 @@ public class AirplaneMenuSelection : MonoBehaviour
     IEnumerator Hiding()
     {
         yield return new WaitForSeconds(animationTime);
-        horizontalLayout.hidden = false;
+        horizontalLayout.hidden = true;
+        for (int i  = 0; i < namesList.Count; i++)
+        {
+            namesList[i].hidden = true;
+        }
     }
 
     public void AddCheckmark(int index)

@@ -116,7 +116,9 @@ public class AnimatedButton : Button
 		// The click is deferred rather than lost. The release animation under way calls onClick
 		// when it ends.
 		if(waitForAnim)
-			waitingForAnimEnd=true;
+		{
+			if(IsInteractable())waitingForAnimEnd=true;
+		}
 		else
 			base.OnPointerClick (eventData);
 	}

@@ -134,7 +134,7 @@ public class GPlayMenu : MonoBehaviour
 		var text = Localization.GlobalStr("GP_LOGOUT");
 		var cancel = Localization.GlobalStr("IAP_CANCEL");
 
-		ConfirmLogout();
+		ConfirmDialogUI.Instance.Show(title,msg,text,cancel,ConfirmLogout,null);
 	}
 
 	void ConfirmLogout()

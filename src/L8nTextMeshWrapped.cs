@@ -58,13 +58,13 @@ public class L8nTextMeshWrapped : MonoBehaviour
 		for(int i=0; i<words.Length; i++)
 		{
 			// A line grows while its length plus the next word stays under wrapWidth; with width
-			// 10, "the quick brown" becomes "the quick ", a line break, then "brown".
+			// 10, "the quick brown" becomes "the quick ", a line break, then "brown ".
 			if(temp.Length +words[i].Length <wrapWidth){
 				temp += words[i]+" ";
 			}
 			else{				
 				final += temp +"\n";
-				temp = words[i];
+				temp = words[i]+" ";
 			}
 		}
 		

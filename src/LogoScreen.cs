@@ -20,6 +20,7 @@ public class LogoScreen : MonoBehaviour {
 	void Start () {
 		if (!firstShow) {
 			Destroy(this.gameObject);
+			return;
 		} else {
 			firstShow = false;
 		}

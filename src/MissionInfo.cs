@@ -336,6 +336,7 @@ public class MissionInfo : MonoBehaviour
             // Closing every other dialog first keeps at most one open.
             SelectMission.Instance.HideAll();
             showingDialog = true;
+            StopCoroutine("CHideDialog");
             dialog.SetActive(true);
             dialog.GetComponent<Animation>().Play("showOut");
             // The globe turns until this spot sits at targetScrnPos and ignores touches for half a

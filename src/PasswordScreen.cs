@@ -14,7 +14,6 @@ public class PasswordScreen : MonoBehaviour {
     public Rect rctBtn;
     
     void Awake () {
-	    Application.LoadLevel (level); 
 	}
 	
 	void Start () {

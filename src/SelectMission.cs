@@ -93,10 +93,13 @@ public class SelectMission : MonoBehaviour {
     
 	void Awake ()
 	{
-		// When an instance already exists this GameObject is destroyed, yet the assignment below
-		// still runs, so instance always ends up as the newest copy.
+		// When an instance already exists this GameObject is destroyed and the first copy stays
+		// the instance.
 		if(instance != null)
+		{
 			Destroy(gameObject);
+			return;
+		}
 		
 		instance = this;
 		

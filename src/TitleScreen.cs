@@ -48,6 +48,7 @@ public class TitleScreen : MonoBehaviour {
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
 

@@ -138,6 +138,7 @@ public class WeaponsStore : MonoBehaviour
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         instance = this;
@@ -317,6 +318,8 @@ public class WeaponsStore : MonoBehaviour
         wpnAddImg.color = c;
         autoBuyImg.color = c;
         weaponsLocked = true;
+        StopCoroutine("AddingAmmo");
+        StopCoroutine("RemovingAmmo");
     }
 
     public void UnlockButtons()
@@ -548,7 +551,11 @@ public class WeaponsStore : MonoBehaviour
         if (weapons[selectedIndx].amount > 0)
         {
             weapons[selectedIndx].amount--;
-            Player.Instance.Score += weapons[selectedIndx].price;
+            // On the free airplane the half load that ShowStore gives was never paid for.
+            if (Hangar.Instance.SlotIndex != StateKeeper.Instance.freeAirplane || weapons[selectedIndx].amount >= Mathf.Max(1, (int)(weapons[selectedIndx].maxAmount * 0.5f)))
+            {
+                Player.Instance.Score += weapons[selectedIndx].price;
+            }
             UpdatePlayerMoney();
             amntTxt.text = (weapons[selectedIndx].amount).ToString("00") + " / " + (weapons[selectedIndx].maxAmount).ToString("00");
             wpnTexts[selectedIndx].text = amntTxt.text;

@@ -92,12 +92,13 @@ public class WindowMessage : MonoBehaviour
         centerIcon.enabled = false;
         gameObject.SetActive(false);
 
-        if (this.callback != null)
-        {
-            this.callback();
-        }
-        // Clearing it means the callback runs at most once per Show.
+        // Cleared before it runs, so it runs at most once per Show and a Show from inside it keeps its own.
+        Action callback = this.callback;
         this.callback = null;
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
     void Update ()

@@ -127,6 +127,7 @@ public class AdsAndServicesTests : GameTest
         box.ButtonPressed();
         Assert.Equal(1, playMenu);
         box.LogOut();
+        ConfirmDialogUI.Instance.Yes();
         Assert.Equal("Offline", box.boxText.text);
         WinMission("Bridge", "ach_bridge");
         Assert.False(Host.Achievements.ContainsKey("ach_bridge"));
@@ -154,6 +155,7 @@ public class AdsAndServicesTests : GameTest
         box.LogIn();
         Assert.Equal("[Player]", box.boxText.text);
         box.LogOut();
+        ConfirmDialogUI.Instance.Yes();
 
         Relaunch();
         Host.SocialSignIn = true;

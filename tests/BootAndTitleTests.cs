@@ -123,4 +123,53 @@ public class BootAndTitleTests : GameTest
         Assert.True(Host.QuitRequested);
         Assert.Contains("Game event: QuitGame", Host.Logs);
     }
+
+    // A button that acts when its release animation ends, greyed out and then made available.
+    [Fact]
+    public void AGreyedOutAnimatedButton_DoesNothingWhenClicked()
+    {
+        int clicks = 0;
+        var button = Scenes.Add<AnimatedButton>("Play", null, true);
+        button.waitForAnim = true;
+        button.interactable = false;
+        button.onClick.AddListener(() => clicks++);
+        Host.Step();
+        for (int i = 0; i < 2; i++)
+        {
+            button.OnPointerDown(null);
+            button.OnPointerUp(null);
+            button.OnPointerClick(null);
+            Host.Step(10);
+            Assert.Equal(i, clicks);
+            button.interactable = true;
+        }
+    }
+
+    // A password-protected build: the protected level waits behind the password screen (button at 40%,60% of the screen).
+    [Fact]
+    public void ThePasswordScreenKeepsTheLevelShutOnWrongPasswords_AndQuitsAtTheLastOne()
+    {
+        Host.RegisterScene("Password", () =>
+        {
+            var root = Scenes.Child("PasswordScene", null);
+            root.SetActive(false);
+            var screen = Scenes.Add<PasswordScreen>("Password", root.transform);
+            screen.level = "TitleScreen";
+            screen.blah = "letmein";
+            screen.maxErrors = 2;
+            screen.rctBtn = new Rect(40f, 60f, 20f, 10f);
+            root.SetActive(true);
+        });
+        Host.RegisterScene("TitleScreen", () => { });
+        MenuChoiceScenes.Open("Password");
+        Host.Step(10);
+        Assert.Equal("Password", SceneManager.GetActiveScene().name);
+
+        MenuChoiceScenes.ClickGui(640, 468);
+        Assert.False(Host.QuitRequested);
+        MenuChoiceScenes.ClickGui(640, 468);
+        Host.Step();
+        Assert.True(Host.QuitRequested);
+        Assert.Equal("Password", SceneManager.GetActiveScene().name);
+    }
 }

@@ -193,6 +193,19 @@ public class CampaignAndMissionChoiceTests : GameTest
     }
 
     [Fact]
+    public void AMissionNameLongerThanItsGlobeLabel_WrapsBetweenItsWords()
+    {
+        StateKeeper.Instance.lang = "pt-BR";   // a player who chose Portuguese
+        ComeFromTitle(StateKeeper.gameMode.CAMPAIGN);
+        Open(Globe);
+        var desert = Items<GameContentController>()[0].specialMissionFree.campaigns[0];
+        desert.infoContainerPrefab.GetComponent<MInfoContainer>().mInfoPref.GetComponent<MissionInfo>().missionName.wrapWidth = 12;
+        Pick(Campaign(0));
+
+        Assert.Equal("Varredura \nnas Dunas ", Items<MissionInfo>()[2].missionName.text);
+    }
+
+    [Fact]
     public void ALockedMissionOnTheGlobe_RefusesItsSelectButton()
     {
         ComeFromTitle(StateKeeper.gameMode.CAMPAIGN);

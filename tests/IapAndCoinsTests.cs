@@ -120,6 +120,21 @@ public class IapAndCoinsTests : GameTest
     }
 
     [Fact]
+    public void AMessageShownAsAnotherCloses_RunsItsOwnCallbackWhenClosed()
+    {
+        Scenes.MsgWindowPrefab();
+        bool secondClosed = false;
+        WindowMessage.Instance.Show("Offline", "first", () => WindowMessage.Instance.Show("Offline", "second", () => secondClosed = true));
+        Host.Step(20);
+        Tap();
+        Assert.Equal("second", WindowMessage.Instance.msgTxt.text);
+        Host.Step(20);
+        Tap();
+
+        Assert.True(secondClosed);
+    }
+
+    [Fact]
     public void StarterPackAsksBeforeBuying_NoStartsNothing_AndAnUnpaidBuyEndsCancelled()
     {
         S.IAPStorePrefab();

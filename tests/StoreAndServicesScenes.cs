@@ -94,11 +94,17 @@ static class StoreAndServicesScenes
 
         store.lockedWaitingPanel = Obj("Waiting", store.canvas, true);
         store.lockedWaitingPanel.SetActive(false);
-        var dialog = store.confirmDialog = Add<ConfirmDialogUI>("Confirm", store.canvas.transform, true);
+        store.confirmDialog = ConfirmDialog(store.canvas, "Buy");
+    }
+
+    public static ConfirmDialogUI ConfirmDialog(GameObject parent, string yes)
+    {
+        var dialog = Add<ConfirmDialogUI>("Confirm", parent.transform, true);
         dialog.msgTxt = Label("Message", dialog.gameObject);
         dialog.titleTxt = Label("Title", dialog.gameObject);
-        dialog.yesTxt = Label("Yes", dialog.gameObject, "Buy");
+        dialog.yesTxt = Label("Yes", dialog.gameObject, yes);
         dialog.noTxt = Label("No", dialog.gameObject, "Cancel");
+        return dialog;
     }
 
     // The menu's store button.
@@ -231,6 +237,7 @@ static class StoreAndServicesScenes
         menu.loggedSptGPlay = new Sprite { name = "logged" };
         menu.offlineSptGPlay = new Sprite { name = "offline" };
         menu.showAtStart = true;
+        ConfirmDialog(root, "Sign out");
         root.SetActive(true);
         return menu;
     }

@@ -155,6 +155,20 @@ public class StoreTests : GameTest
     }
 
     [Fact]
+    public void SellingTheFreeAirplanesFreeHalfLoadGivesNoMoney()
+    {
+        scenes.EnterStore();
+        Click(Store.select);
+        Assert.True(Host.RunUntil(() => WeaponsStoreOpen, 60));
+
+        Click(Weapons.wpnButtons[BombRack]);
+        Tap(Weapons.StartRemove, Weapons.StopRemove);
+
+        Assert.Equal("01 / 04", Weapons.wpnTexts[BombRack].text);
+        Assert.Equal(StartingMoney, Player.Instance.Score);
+    }
+
+    [Fact]
     public void BuyingAmmoWithTooLittleMoneyAddsNone()
     {
         BuyAffordable();
