@@ -99,7 +99,7 @@ public class AirplaneAI : EnemyAI {
             else if (targetYaw > 0.0f && yaw < targetYaw) {
                 yaw += controlAgility * deltaTime;
             }
-            else if (targetYaw == 0) {
+            else if (targetYaw == 0 && Mathf.Abs(yaw) > Mathf.Max(limitYaw, controlAgility * deltaTime)) {
                 if (yaw < 0.0f && yaw < limitYaw) {
                     yaw += controlAgility * deltaTime;
                 } else if (yaw > 0.0f && yaw > limitYaw) {
@@ -126,7 +126,7 @@ public class AirplaneAI : EnemyAI {
             else if (targetPitch > 0.0f && pitch < targetPitch) {
                 pitch += controlAgility * deltaTime;
             }
-            else if (targetPitch == 0) {
+            else if (targetPitch == 0 && Mathf.Abs(pitch) > Mathf.Max(limitPitch, controlAgility * deltaTime)) {
                 if (pitch < 0.0f && pitch < limitPitch) {
                     pitch += controlAgility * deltaTime;
                 } else if (pitch > 0.0f && pitch > limitPitch) {

@@ -102,6 +102,10 @@ public class DeffendTarget : MonoBehaviour {
     }
 
 	public void ApplyDamage(int damage){
+        if (life <= 0)
+        {
+            return;
+        }
         life -= damage;
         if (showMessage)
         {

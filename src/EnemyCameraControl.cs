@@ -26,6 +26,7 @@ public class EnemyCameraControl : MonoBehaviour
         {
 
             Destroy(gameObject);
+            return;
         }
 
         instance = this;
@@ -49,7 +50,7 @@ public class EnemyCameraControl : MonoBehaviour
 		}
 		else
 		{
-			current.DeactivateCamera();
+			cont.DeactivateCamera();
 		}
 	}
 	

@@ -96,10 +96,11 @@ public class HeliAI : EnemyAI
         {
             machinegun.LookAt(tgtTransf);
             // The gap between the gun's yaw and the hull's yaw limits fire to a cone of 60 degrees
-            // either side. A target outside it skips the shot but keeps the loop waiting.
+            // either side, across the 0/360 wrap. A target outside it skips the shot but keeps the
+            // loop waiting.
             mgunRt = machinegun.rotation.eulerAngles - transf.rotation.eulerAngles;
 
-            if (Mathf.Abs(mgunRt.y) < 60)
+            if (Mathf.Abs(mgunRt.y) < 60 || Mathf.Abs(mgunRt.y) > 300)
             {
                 Vector3 accuracyRnd = new Vector3(
                     Random.Range(-accuracy, accuracy),

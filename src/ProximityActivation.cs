@@ -26,7 +26,7 @@ public class ProximityActivation : MonoBehaviour
 
     IEnumerator CheckClose()
     {
-        while (Vector3.Distance(transform.position, target.position) > distance)
+        while (waiting || Vector3.Distance(transform.position, target.position) > distance)
         {
             yield return new WaitForSeconds(1);
         }

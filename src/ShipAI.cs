@@ -101,7 +101,7 @@ public class ShipAI : EnemyAI
             machinegun.LookAt(tgtTransf);
             mgunRt = machinegun.rotation.eulerAngles - transf.rotation.eulerAngles;
 
-            if (Mathf.Abs(mgunRt.y) < 60)
+            if (Mathf.Abs(mgunRt.y) < 60 || Mathf.Abs(mgunRt.y) > 300)
             {
                 Vector3 accuracyRnd = new Vector3(
                     Random.Range(-accuracy, accuracy),

@@ -78,6 +78,7 @@ public class State_Attacking : FSMState {
     public void StartAttack(Transform tgt)
     {
         this.target = tgt;
+        this.enemyDistance = Vector3.Distance(this.target.position, this.airplaneTransf.position);
         this.StartAttack();
     }
 

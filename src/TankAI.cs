@@ -94,7 +94,7 @@ public class TankAI : EnemyAI
 						machinegun.LookAt (pos);
 						mgunRt = machinegun.rotation.eulerAngles - transf.rotation.eulerAngles;
 
-						if (Mathf.Abs (mgunRt.y) < 60) {
+						if (Mathf.Abs (mgunRt.y) < 60 || Mathf.Abs (mgunRt.y) > 300) {
 								Vector3 accuracyRnd = new Vector3 (Random.Range (-accuracy, accuracy), Random.Range (-accuracy, accuracy), 0);
 								
 								Quaternion rot = Quaternion.identity;

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static MissionScenes;
+using static Scenes;
 
 public class EnemyAndScoreTests : GameTest
 {
@@ -99,6 +100,17 @@ public class EnemyAndScoreTests : GameTest
     }
 
     [Fact]
+    public void AnEnemyFighterThatTurnedOntoThePlayerCentresItsControlsAndFliesSteadyAtHim()
+    {
+        AirplaneAI fighter = null;
+        Load(r => fighter = Fighter(r.root.transform, "Bandit", new Vector3(1500f, 1600f, 3000f), Quaternion.Euler(0f, 180f, 0f)));
+        Seconds(1f);        // it turned and dived until the player was ahead
+        Vector3 heading = fighter.transform.forward;
+        Seconds(1f);
+        Assert.Equal(0f, Vector3.Angle(heading, fighter.transform.forward), 2);
+    }
+
+    [Fact]
     public void AMissileLauncherHoldsFireUntilThePlayerComesInRange()
     {
         MissileShooterAI launcher = null;
@@ -108,6 +120,62 @@ public class EnemyAndScoreTests : GameTest
 
         Assert.True(RunUntil(() => rig.hud.missileWarning.activeSelf, 10f));
         Assert.InRange(Vector3.Distance(launcher.transform.position, rig.mover.transform.position), 1800f, 2000f);
+    }
+
+    [Theory]
+    [InlineData("Tank")]
+    [InlineData("Heli")]
+    [InlineData("Ship")]
+    public void AGunnerHeadedJustRightOfNorthFiresAtThePlayerJustLeftOfIt(string kind)
+    {
+        Load(r =>
+        {
+            Child("AimTarget", r.motion.transform).tag = "enemyAimTgt";
+            var at = new Vector3(30f, 15f, -300f);
+            EnemyAI gunner = kind == "Tank" ? Enemy<TankAI>(r.root.transform, kind, at, TargetType.GROUND)
+                : kind == "Heli" ? (EnemyAI)Enemy<HeliAI>(r.root.transform, kind, at, TargetType.AIR)
+                : Enemy<ShipAI>(r.root.transform, kind, at, TargetType.GROUND);
+            gunner.transform.rotation = Quaternion.Euler(0f, 5f, 0f);
+            gunner.shootDistance = 1000f;
+            gunner.shootInterval = 0.1f;
+            if (gunner is HeliAI) ((HeliAI)gunner).body = gunner.transform.Find("Body");
+            if (gunner is ShipAI) ((ShipAI)gunner).missileDistance = 0f;
+        });
+        Assert.True(RunUntil(() => Object.FindObjectsOfType<BulletController>().Any(b => b.bulletType == BulletType.Enemy), 2f));
+    }
+
+    [Fact]
+    public void AnEnemyGroupThatWakesAsThePlayerNearsStaysAwakeWhenHeStartsNearIt()
+    {
+        Load(r =>
+        {
+            var group = Child("Outpost", r.root.transform);
+            var wake = Add<ProximityActivation>("Proximity", r.root.transform);
+            wake.distance = 3000f;
+            wake.objectGroup = group;
+            wake.enemies = new EnemyAI[] { Bunker(group.transform, "Depot", new Vector3(0f, 15f, 1500f)) };
+        });
+        Seconds(2f);
+        Assert.Single(Enemies);
+    }
+
+    [Fact]
+    public void AnEnemyViewStillClosingWhenAnotherTakesTheSlotLeavesTheNewViewOpen()
+    {
+        Bunker first = null, second = null;
+        var rig = Load(r =>
+        {
+            first = Bunker(r.root.transform, "Radar", new Vector3(-300f, 15f, 3000f));
+            second = Bunker(r.root.transform, "Depot", new Vector3(300f, 15f, 3000f));
+        });
+        first.controller.ActivateCamera();      // locked: its view opens
+        Seconds(0.5f);
+        rig.combat.NextAmmo();                  // another weapon: the view closes
+        second.controller.ActivateCamera();     // the next lock takes the slot
+        first.controller.CameraOff();           // the first lock ends while its view still closes
+        Seconds(0.5f);
+        Assert.True(second.controller.camObj.GetComponent<Camera>().enabled);
+        Assert.False(first.controller.camObj.GetComponent<Camera>().enabled);
     }
 
     // ---------------------------------------------------------------- J22 destroying enemies and targets
