@@ -415,6 +415,8 @@ public class AirplaneMotion : MonoBehaviour
     {
         life = totalLife;
         StopCoroutine("Smoking");
+        smokeTime = 0;
+        isEmitting = false;
         damageSmoke.Stop();
         damageFire.Stop();
     }

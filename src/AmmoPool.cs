@@ -46,8 +46,8 @@ public class AmmoPool : MonoBehaviour {
 	{
 		if (Instance != null)
 			Destroy(gameObject);
-
-		instance = this;
+		else
+			instance = this;
 
 		InstantiateEnemyAmmo();
 		InstantiatePlayerAmmo();
@@ -136,6 +136,7 @@ public class AmmoPool : MonoBehaviour {
 		if (!enabled)
 		{
 			Destroy(bullet.gameObject);
+			liveBullets.Remove(bullet);
 			
 			return;
 		}
@@ -166,6 +167,7 @@ public class AmmoPool : MonoBehaviour {
 		if (!enabled)
 		{
 			Destroy(bullet.gameObject);
+			liveBullets.Remove(bullet);
 			
 			return;
 		}

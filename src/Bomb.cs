@@ -23,6 +23,7 @@ public class Bomb : MissileController
 		missile.SetActive(true);
 		this.speed = speed*.8f;
 		this.target = target;
+		exploded = false;
         StartCoroutine("DropOut");
 
 		if (lastActive)
@@ -45,7 +46,7 @@ public class Bomb : MissileController
 		
 		camObj.parent = null;
 		camObj.transform.position = target.position;
-		camObj.transform.position += Vector3.up*(target.position.y+camHeigth);
+		camObj.transform.position += Vector3.up*camHeigth;
 		camObj.eulerAngles = new Vector3(90, 0, 0);
 		camObj.gameObject.SetActive(true);
 	}

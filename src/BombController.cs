@@ -55,7 +55,7 @@ public class BombController : MonoBehaviour
 		RaycastHit hit;
 		if (Physics.Linecast(previousPosition, transform.position, out hit, mask))
 		{
-            if (transform.position.y <= 0)
+            if (transform.position.y <= hit.point.y)
             {
 				Transform exp = Instantiate(explosionPrefab, impactPoint, Quaternion.FromToRotation(Vector3.up, hit.normal)) as Transform;
 				

@@ -42,14 +42,18 @@ public class CAmmoContainer
 			id = id,
 	        aName = aName,
 	        discription = discription,
+            discTag = discTag,
+            prefab = prefab,
 	        amount = amount,
 	        maxAmount = maxAmount,
             hitableAmount = hitableAmount,
 	        targetType = targetType,
 	        type = type,
 	        price = price,
+            cooldown = cooldown,
 	        storeTexture = storeTexture,
-	        usesCamera = usesCamera
+	        usesCamera = usesCamera,
+	        isMulti = isMulti
 		};
 	}
 }

@@ -130,10 +130,12 @@ public class DamageReceiver : MonoBehaviour {
 				minimapSprite.SetActive(false);
 			
 		   //Detach camera from controller
-		   ai.controller.DetachCamera();
+		   if(ai && ai.controller)
+			   ai.controller.DetachCamera();
 		   
 		   //Start death, deactivating controllers and collider
-		   ai.StartDeath();
+		   if(ai)
+			   ai.StartDeath();
 		
 			//called if delegate set on unity GUI inspector
 			if(sendUnityDeathEvent)
@@ -146,7 +148,7 @@ public class DamageReceiver : MonoBehaviour {
 			   	// debris force.
 			   	if(customDeath){
 				   //define from that customDeath component how this object should be destroyed
-					customDeath.Die(ai.velo);
+					customDeath.Die(ai ? ai.velo : 0);
 				}
 				else if(fallAndDie){
 					//default mode of destroy: start coroutine to simulate a falling fire and then explode.

@@ -46,8 +46,10 @@ public class ExplosionPool : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 
-		if(instance != null)
+		if(instance != null){
 			Destroy(gameObject);
+			return;
+		}
 
 		instance = this;
 	}

@@ -58,6 +58,8 @@ public class FollowTargetLerp : MonoBehaviour
 	{
 		target = tgtPos;
 		onArrival = callback;
+		tMove = 0f;
+		tRot = 0f;
 		follow = true;
 	}
 

@@ -63,6 +63,7 @@ public class GameInput : MonoBehaviour {
     	if( instance !=null )
     	{
     		Destroy(this.gameObject);
+    		return;
     	}
     
     	instance= this;
@@ -148,9 +149,9 @@ public class GameInput : MonoBehaviour {
 				currentAxis.Update();
 				horizontal = currentAxis.x;
 				vertical = currentAxis.y;
-			}
 
-			StateKeeper.Instance.calibAccelThisSession = true;
+				StateKeeper.Instance.calibAccelThisSession = true;
+			}
 
 		}catch(System.Exception e){
 			Debug.LogError(e);

@@ -192,6 +192,7 @@ public class LockTarget : MonoBehaviour {
 	private void Awake() {
 		if (instance != null) {
 			Destroy (this.gameObject);
+			return;
 		}
 		instance = this;
 	}

@@ -19,6 +19,7 @@ public class MissileGuided : MonoBehaviour
     {
         target = MoverController.Instance.transform;
         follow = true;
+        StartCoroutine("WaitAndDie");
     }
 
     // Update is called once per frame

@@ -75,6 +75,7 @@ public class MissilePool : MonoBehaviour {
         if(instance!= null)
         {
            GameObject.Destroy(gameObject);
+           return;
         }
         instance = this;
     }
@@ -158,7 +159,7 @@ public class MissilePool : MonoBehaviour {
 		}
 		
 		enemySimple = new List<MissileControllerAI>();
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < maxEnemySimple; i++)
 		{
 			go = GameObject.Instantiate(enemySimplePref, 
 											transform.position, Quaternion.identity) as GameObject;

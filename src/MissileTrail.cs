@@ -15,6 +15,7 @@ public class MissileTrail {
 	
 	public MissileTrail(uint id, GameObject go, Transform parent)
 	{
+		this.id = id;
 		particle = go.GetComponent<ParticleSystem>();
 		if (particle != null)
 		{

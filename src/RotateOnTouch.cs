@@ -59,10 +59,12 @@ public class RotateOnTouch : MonoBehaviour
         if (touchSpd > 0.001f)
         {
             touchSpd -= deaceleration * Time.deltaTime;
+            touchSpd = touchSpd < 0 ? 0 : touchSpd;
         }
         else if (touchSpd < -0.001f)
         {
             touchSpd += deaceleration * Time.deltaTime;
+            touchSpd = touchSpd > 0 ? 0 : touchSpd;
         }
         else touchSpd = 0;
         //-------

@@ -34,6 +34,10 @@ public class ShakeEffect : MonoBehaviour {
 	
 	public IEnumerator StartShaking(ShakeInfo shake) {
 		
+		// A shake already running keeps the camera off its rest position: let it finish alone
+		if (shaking) yield break;
+		shaking = true;
+
 		const float interval = 0.02f;
 		float remaining = shake.time;
 		float intensity = shake.itensity;
@@ -59,5 +63,6 @@ public class ShakeEffect : MonoBehaviour {
 		}
 
 		camTransf.localPosition = cameraOrigLocalPos;
+		shaking = false;
 	}
 }

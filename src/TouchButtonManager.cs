@@ -41,7 +41,8 @@ public class TouchButtonManager : MonoBehaviour {
 			return;
 		for(int j = 0; j < buttons.Count; j++)
 		{
-			buttons[j].CheckTouch(Input.GetTouch(0));
+			for(int i = 0; i < Input.touchCount; i++)
+				buttons[j].CheckTouch(Input.GetTouch(i));
 		}
 	}
 	

@@ -49,6 +49,7 @@ public class TouchJoystick : MonoBehaviour {
 					case TouchPhase.Began: TouchBegan(touch); break;
 					case TouchPhase.Moved: TouchMoved(touch); break;
 					case TouchPhase.Ended: TouchEnded(touch); break;
+					case TouchPhase.Canceled: TouchEnded(touch); break;
 				}
 			}
 		}

@@ -50,6 +50,7 @@ public class DeathAndPauseTests : GameTest
 
         Seconds(3f);                                        // the prompt waits for the player
         Assert.True(Prompt.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0f, 4f, -20f), rig.follow.cams[0].transform.localPosition);  // the two shakes over
         Assert.False(rig.game.MissionEnded);
         Assert.DoesNotContain("Stage failed", Host.Logs);
 
@@ -68,6 +69,8 @@ public class DeathAndPauseTests : GameTest
         Hit(rig, "Terrain");                                // a moment of invincibility after coming back
         Assert.Equal(Defense, rig.motion.Life);
         Seconds(1.5f);
+        Hit(rig);                                           // hit again: it smokes again
+        Assert.True(rig.motion.damageSmoke.isPlaying);
         Hit(rig, "Terrain");
         Assert.True(Prompt.gameObject.activeSelf);
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static MissionScenes;
+using static Scenes;
 
 public class EnemyAndScoreTests : GameTest
 {
@@ -110,6 +111,20 @@ public class EnemyAndScoreTests : GameTest
         Assert.InRange(Vector3.Distance(launcher.transform.position, rig.mover.transform.position), 1800f, 2000f);
     }
 
+    [Fact]
+    public void AGuidedMissileThatNeverReachesThePlaneBlowsUpWhenItsLifeIsOver()
+    {
+        var rig = Load();
+        var missile = Child("GuidedMissile", rig.root.transform, new Vector3(0f, Altitude, -500f)).AddComponent<MissileGuided>();
+        missile.lifeTime = 2f;
+        missile.speed = 50f;                                // slower than the plane it chases
+        missile.explosion = rig.explosions.simpleExp;
+        Seconds(1.5f);
+        Assert.True(missile != null);
+        Seconds(1f);
+        Assert.True(missile == null);
+    }
+
     // ---------------------------------------------------------------- J22 destroying enemies and targets
 
     [Fact]
@@ -153,5 +168,21 @@ public class EnemyAndScoreTests : GameTest
         Assert.Empty(rig.mission.targets);
         Assert.Equal("1/2", rig.hud.killsText.text);
         Assert.True(Player.Instance.CurrentMission.success);
+    }
+
+    [Fact]
+    public void ShootingDownAFuelTankWithoutAnAiCountsTheKillAndCompletesTheMission()
+    {
+        var rig = Load(r =>
+        {
+            Bunker tank = Bunker(r.root.transform, "FuelTank", new Vector3(0f, Altitude, 300f));
+            tank.GetComponent<DamageReceiver>().ignoreLock = true;
+            Object.DestroyImmediate(tank.controller.gameObject);    // a plain destructible: no AI, no enemy camera
+            Object.DestroyImmediate(tank);
+        });
+        Hold(On(rig.screenInput.machinegunPos));
+        Assert.True(RunUntil(() => rig.game.MissionEnded, 3f));
+        Assert.Equal("1/1", rig.hud.killsText.text);
+        Assert.Contains("Game event: EnemyKilled", Host.Logs);
     }
 }

@@ -167,6 +167,21 @@ public class FlightAndWeaponsTests : GameTest
     }
 
     [Fact]
+    public void TheMultiMissileSplitsOntoTheLockedFighterThoughASecondLockSystemWoke()
+    {
+        TakeOffWith(0, 2, 0, 0, 0);
+        AirplaneAI fighter = null;
+        var rig = Load(r => fighter = Fighter(r.root.transform, "Bandit", new Vector3(200f, Altitude, 900f), Quaternion.identity));
+        Key(KeyCode.Comma);
+        Assert.Equal(MultiSlot, rig.combat.CurrentMissileID);
+        Object.Instantiate(rig.lockTarget.gameObject);      // a second one in the scene gives way to the first
+        Assert.True(RunUntil(() => rig.lockTarget.LockedEnemies().Contains(fighter.gameObject), 1.5f));
+
+        Key(KeyCode.F);
+        Assert.True(RunUntil(() => fighter.GetComponent<DamageReceiver>().HitPointsLeft <= 0f, 3f));
+    }
+
+    [Fact]
     public void WithNoTargetInLockRangeTheMissileFliesStraightAndMisses()
     {
         AirplaneAI fighter = null;
@@ -274,6 +289,21 @@ public class FlightAndWeaponsTests : GameTest
 
         Key(KeyCode.F);
         Assert.Equal(1, rig.combat.CurrentMissile.amount);
+        Assert.True(RunUntil(() => depot.GetComponent<DamageReceiver>().HitPointsLeft <= 0f, 5f));
+    }
+
+    [Fact]
+    public void TheSixthBombOfAMissionStillExplodesOnItsTarget()
+    {
+        TakeOffWith(0, 0, 6, 0, 0);
+        Bunker depot = null;
+        var rig = Load(r => depot = Bunker(r.root.transform, "Depot", new Vector3(0f, 15f, 1400f)));
+        Key(KeyCode.Comma);
+        for (int i = 0; i < 5; i++)
+            Key(KeyCode.F);                                   // five dropped on open ground
+        Assert.True(RunUntil(() => rig.bombAim.AimPosition.z >= depot.transform.position.z, 12f));
+        Key(KeyCode.F);
+        Assert.Equal(0, rig.combat.CurrentMissile.amount);
         Assert.True(RunUntil(() => depot.GetComponent<DamageReceiver>().HitPointsLeft <= 0f, 5f));
     }
 }
