@@ -20,6 +20,7 @@ public class ArrowPointerController : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
     }

@@ -97,6 +97,7 @@ public class AvatarPlayback : MonoBehaviour
 	    if (instance != null)
 	    {
             Destroy(gameObject);
+            return;
         }
         instance = this;
 

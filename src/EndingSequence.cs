@@ -38,6 +38,7 @@ public class EndingSequence : MonoBehaviour {
 	void Awake () {
 		if (instance != null) {
 			Destroy (gameObject);
+			return;
 		}
 		
 		instance = this;

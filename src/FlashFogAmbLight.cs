@@ -31,8 +31,10 @@ public class FlashFogAmbLight : MonoBehaviour {
 	
 	// Use this for initialization
 	void Awake () {
-		if(instance != null)
+		if(instance != null) {
 			Destroy(gameObject);
+			return;
+		}
 
 		instance = this;
 	}

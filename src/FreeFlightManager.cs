@@ -47,6 +47,7 @@ public class FreeFlightManager : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
 
         instance = this;

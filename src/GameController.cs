@@ -283,7 +283,7 @@ public class GameController : MonoBehaviour
     ShowInGameMenu();
   }
 
-  private List<AudioSource> nowPlayingAudios;
+  private List<AudioSource> nowPlayingAudios = new List<AudioSource>();
 
   void MuteAudio()
   {

@@ -42,6 +42,7 @@ public class MissionManager : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
 

@@ -26,8 +26,10 @@ public class MovementEffect : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-		if(instance != null)
+		if(instance != null) {
 			Destroy(gameObject);
+			return;
+		}
 
 		instance = this;
 	}

@@ -27,7 +27,7 @@ public class PilotMessages : MonoBehaviour
     public enum Message { INCOMING_MISSILE, PLANE_HIT, PLANE_HIT_HARD, TARGET_DESTROYED, PLAYER_OUTSIDE_MAP, MISION_COMPLETE, MISSION_FAILED, DEATH }
 
     /// <summary>
-    /// Exposed through Instance; Awake sets it to the latest object to wake.
+    /// Exposed through Instance; Awake sets it to the first object to wake and destroys any later one.
     /// </summary>
     static PilotMessages instance;
     public static PilotMessages Instance
@@ -40,6 +40,7 @@ public class PilotMessages : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
 
         instance = this;

@@ -199,8 +199,10 @@ public class Radar : MonoBehaviour {
 			// so that they line up properly.
 			Vector3 dir = go.transform.TransformDirection(Vector3.forward);
 			Vector3 objDir = _centerObject.transform.InverseTransformDirection(dir);
-			// Vector3.Angle is unsigned, from 0 to 180 degrees.
+			// Vector3.Angle is unsigned, from 0 to 180 degrees: heading left turns the blip the other way.
 			float angle = Vector3.Angle (Vector3.forward, objDir); 
+			if (objDir.x < 0)
+				angle = -angle;
 			
 			// Rotate around the pivot
 			GUIUtility.RotateAroundPivot(angle, new Vector2(_radarCenter.x - x, _radarCenter.y + z));

@@ -51,6 +51,7 @@ public class ScoreManager : MonoBehaviour {
 	void Awake () {
 		if (instance != null) {
             GameObject.Destroy(gameObject);
+            return;
         } 
 		instance = this;
 	}
@@ -69,7 +70,7 @@ public class ScoreManager : MonoBehaviour {
 
 	void FixedUpdate(){
 		text.textScale = textScale * Screen.height * 0.1f;
-		text.positionFromCenter (positionPerc.y, positionPerc.x);
+		text.positionFromCenter (positionPerc.x, positionPerc.y);
 	}
 
 	/// <summary>

@@ -1,5 +1,5 @@
 /*
- * Reparents transf under parent and snaps it to that parent's origin with no local rotation;
+ * Reparents transf under the given transform and snaps it to that transform's origin with no local rotation;
  * SetPosition runs this with the configured parent.
  */
 using UnityEngine;
@@ -16,7 +16,7 @@ public class SetParentAndPosition : MonoBehaviour
 
     public void SetTransformAndParent(Transform reference)
     {
-        transf.parent = parent;
+        transf.parent = reference;
         transf.localPosition = Vector3.zero;
         transf.localRotation = Quaternion.identity;
     }

@@ -33,8 +33,10 @@ public class TimeCountDown : MonoBehaviour
 	
 	void Awake ()
 	{
-		if(instance != null)
+		if(instance != null) {
 			Destroy (gameObject);
+			return;
+		}
 		
 		instance = this;
 	}

@@ -1,9 +1,11 @@
 // Starting a mission, its enemies and destroying them (jobs J17 mission start, J21 enemies, J22 destroying enemies and
 // targets), through the mission scene of MissionScenes.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static MissionScenes;
+using static Scenes;
 
 public class EnemyAndScoreTests : GameTest
 {
@@ -153,5 +155,36 @@ public class EnemyAndScoreTests : GameTest
         Assert.Empty(rig.mission.targets);
         Assert.Equal("1/2", rig.hud.killsText.text);
         Assert.True(Player.Instance.CurrentMission.success);
+    }
+
+    [Fact]
+    public void WithTheMissionAndScoreManagersPlacedTwice_TheMissionStartsAndItsKillIsScored()
+    {
+        var rig = Load(r =>
+        {
+            Bunker(r.root.transform, "Tower", new Vector3(0f, Altitude, 300f));
+            Add<MissionManager>("Managers", r.root.transform).gameObject.AddComponent<ScoreManager>();
+        });
+        Assert.Contains("Game event: BeganMission (" + MissionName + ")", Host.Logs);
+        Hold(On(rig.screenInput.machinegunPos));
+        Assert.True(RunUntil(() => rig.game.MissionEnded, 3f));
+        Assert.Equal(EnemyReward, rig.score.TotalMissionScore);
+    }
+
+    [Fact]
+    public void AKillsRewardPopsUpWhereTheSceneSetsIt_AQuarterScreenBelowTheCentre()
+    {
+        var rig = Load(r =>
+        {
+            Bunker(r.root.transform, "Tower", new Vector3(0f, Altitude, 300f));
+            r.score.positionPerc = new Rect(0.25f, 0f, 0f, 0f);     // from the centre: x down, y across
+        });
+        var popup = (UITextInstance)typeof(ScoreManager).GetField("text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rig.score);
+        Hold(On(rig.screenInput.machinegunPos));
+        Assert.True(RunUntil(() => popup.text == "+ $50.00", 3f));
+        Seconds(0.5f);
+        Rect shown = popup.frame;
+        Assert.Equal(Screen.width * 0.5f, shown.x + shown.width / 2, 0);
+        Assert.Equal(Screen.height * 0.75f, shown.y + shown.height / 2, 0);
     }
 }

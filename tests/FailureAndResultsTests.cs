@@ -1,6 +1,7 @@
 // Failing and finishing a mission (jobs J25 failure: time out, leaving the area, losing the defended target, with the
 // retry prompt; J26 results: score, rank, progress saved, new content, campaign end), through the mission scene of
 // MissionScenes with its results screen.
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -59,6 +60,16 @@ public class FailureAndResultsTests : GameTest
         Assert.Contains("Game event: RetriedMissionFailed (" + MissionName + ", " + PlaneName + ")", Host.Logs);
         Seconds(3.5f);
         Assert.True(Current.game.MissionEnded);             // the clock starts again from the top
+    }
+
+    [Fact]
+    public void WithTheClockPlacedTwice_RunningOutOfTime_StopsAndHidesIt()
+    {
+        TimeCountDown clock = null;
+        var rig = Play(r => { clock = Clock(r, 0, 3); Clock(r, 0, 3); });
+        Assert.True(RunUntil(() => rig.game.MissionEnded, 4f));
+        var text = (UITextInstance)typeof(TimeCountDown).GetField("text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(clock);
+        Assert.True(text.hidden);
     }
 
     [Fact]

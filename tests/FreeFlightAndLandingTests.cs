@@ -167,4 +167,16 @@ public class FreeFlightAndLandingTests : GameTest
 
         Assert.True(RunUntil(() => arrived));
     }
+
+    [Fact]
+    public void PausingOnTheApproach_StopsTheFlight_AndBackResumesIt()
+    {
+        var rig = Load(r => { LandingCourse(r, false, Ahead(300f), Ahead(450f)); PauseMenu(r); });
+        Key(KeyCode.Escape);
+        Assert.True(rig.game.IsPaused);
+        Assert.Equal(0f, Time.timeScale);
+        Key(KeyCode.Escape);
+        Assert.False(rig.game.IsPaused);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }

@@ -59,6 +59,22 @@ public class HudAndRadarTests : GameTest
     }
 
     [Fact]
+    public void WithTheCompassAndRadioPlacedTwice_TheCompassPointsAtTheApproach_AndTheLaunchIsCalledOverTheRadio()
+    {
+        var rig = Load(r =>
+        {
+            MissileSite(r);
+            LandingCourse(r, false, new Vector3(30f, Altitude, 300f), new Vector3(0f, Altitude, 450f));
+            Compass(r);
+            Add<AvatarPlayback>("Radio", r.root.transform);
+        });
+        Seconds(1f);
+        Assert.Equal(-5.7f, CompassHeading(), 1);      // the first gate, not the missile site
+        Assert.True(RunUntil(() => rig.hud.missileWarning.activeSelf));
+        Assert.Equal(Localization.GlobalStr("PM_INCOMING"), rig.avatar.text.text);
+    }
+
+    [Fact]
     public void TappingTheRadar_ShowsTheMapForFourSeconds_AndPausingHidesRadarAndRadio()
     {
         var rig = Load(r => { MissileSite(r); Compass(r); PauseMenu(r); });

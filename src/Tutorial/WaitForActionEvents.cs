@@ -97,13 +97,14 @@ namespace Tutorial
         }
 
         /// <summary>
-        /// Reports the skip and then forces the current step's onEnd; the chain advances only if
-        /// that event leads to FinishedEvent.
+        /// Reports the skip and then forces the current step's onEnd, if a step is still running; the
+        /// chain advances only if that event leads to FinishedEvent.
         /// </summary>
         public void SkipToNext()
         {
             GameEventsManager.Instance.SkippedTutorialState(GetCurrentStateName());
-            events[index].InstantFinish();
+            if (index < events.Count)
+                events[index].InstantFinish();
         }
         void Finished()
         {
