@@ -31,6 +31,7 @@ public class AudioHolder : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
 
         instance = this;

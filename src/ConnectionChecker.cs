@@ -11,7 +11,7 @@ public class ConnectionChecker : MonoBehaviour
     static ConnectionChecker instance;
     bool isConnected;
 
-    float lastChecked;
+    float lastChecked = float.MinValue;
     float checkInterval = 3f; //3 segs
     float repeatInterval = 4;
 
@@ -148,6 +148,7 @@ public class ConnectionChecker : MonoBehaviour
                 callback(true);
             }
         }
+        www.Dispose();
 
         lastChecked = Time.realtimeSinceStartup;
     }

@@ -33,6 +33,7 @@ public class MusicController : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
 
         instance = this;

@@ -42,8 +42,9 @@ public class Player
     private string currentCampaign  ;
     private string currentCampaignName;
 
-    public Player()
+    public Player(int id = 0)
     {
+        this.id = id;
         slotIndex = StateKeeper.Instance.freeAirplane;
         planeIndex = StateKeeper.Instance.freeAirplane;
         PlayerPrefs.SetInt("pID_hangar" + planeIndex + "player" + id, 1);
@@ -433,7 +434,7 @@ public class Player
         PlayerPrefs.DeleteKey(string.Empty + id + "finishedGame");
         PlayerPrefs.DeleteKey("exist" + id);
 
-        instance = new Player();
+        instance = new Player(this.id);
         instance.Id = this.id;
     }
 
@@ -483,12 +484,15 @@ public class Player
             PlayerPrefs.DeleteKey(id + "mskipped" + i);
         }
 
+        string[] campaigns = new string[] { "Camp_Advanced", "SMFree", "SMFF", "SMSurv" };
         for (int i = 0; i < 4; ++i)
         {
-            PlayerPrefs.DeleteKey(string.Format("{0}lastMissionGameMode{1}", id, i));
+            for (int j = 0; j < campaigns.Length; ++j)
+            {
+                PlayerPrefs.DeleteKey(string.Format("{0}campaign{1}lastMissionGameMode{2}", id, campaigns[j], i));
+            }
         }
 
-        string[] campaigns = new string[] { "Camp_Advanced", "SMFree", "SMFF", "SMSurv" };
         for (int i = 0; i < campaigns.Length; ++i)
         {
             RemoveCampaignCompleted(campaigns[i]);

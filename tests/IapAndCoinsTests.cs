@@ -193,6 +193,7 @@ public class IapAndCoinsTests : GameTest
             Host.RegisterScene("Hangar", () => coins = S.CoinsMenu());
             S.Boot("Hangar");
             Assert.True(Host.RunUntil(() => ConnectionChecker.IsConnected, 300));
+            Host.Step();
             Assert.Equal("3", coins.amountTxt.text);   // the first-time gift
             int gained = 0;
             coins.onGotCoins.AddListener(() => gained++);

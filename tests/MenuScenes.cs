@@ -93,7 +93,7 @@ class MenuScenes
     {
         var root = Child("TitleScene", null);
         root.SetActive(false);
-        Add<AudioSource>("Audio", root.transform).gameObject.AddComponent<AudioHolder>();
+        Add<AudioSource>("Audio", root.transform).gameObject.AddComponent<AudioHolder>().cancel = new AudioClip();
         var fade = Add<FadeInOut>("Fade", root.transform);
         Add<GameInput>("GameInput", root.transform);
 

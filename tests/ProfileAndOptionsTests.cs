@@ -73,6 +73,8 @@ public class ProfileAndOptionsTests : GameTest
     {
         LaunchToTitleMenu();
         OpenProfilesAndPick(0);
+        Player.Instance.CurrentCampaignID = "SMFree";   // the campaign and mission picked on the mission screen
+        Player.Instance.SetNextMission(Scenes.Add<Mission>("Mission 1", null));
         WinAMission(5000);
 
         LaunchToTitleMenu();
@@ -83,6 +85,8 @@ public class ProfileAndOptionsTests : GameTest
         Assert.Equal(WeldaNoIAP.Instance.StartingMoney(), Player.Instance.Score);
         Assert.Equal(0, Player.Instance.MissionsCompleted);
         Assert.False(Player.Instance.IsMissionCompleted(0));
+        Player.Instance.CurrentCampaignID = "SMFree";
+        Assert.Equal(-1, Player.Instance.LastMissionIdByGameMode(StateKeeper.gameMode.CAMPAIGN));
     }
 
     [Fact]
@@ -120,6 +124,23 @@ public class ProfileAndOptionsTests : GameTest
         Assert.False(scenes.music.GetComponent<AudioSource>().isPlaying);
         Assert.True(scenes.options.accelTgl.isOn && scenes.options.invtTgl.isOn && scenes.options.expCtrlTgl.isOn);
         Assert.True(scenes.quality.toggles[2].isOn);
+    }
+
+    // A second copy of the title's music and click sounds wakes, as when a scene holding them loads again.
+    [Fact]
+    public void ASecondMusicAndSoundHolderWaking_LeavesTheOptionsActingOnTheFirst()
+    {
+        LaunchToTitleMenu();
+        var sounds = Object.FindObjectOfType<AudioHolder>();
+        Object.Instantiate(scenes.music.gameObject);
+        Object.Instantiate(sounds.gameObject);
+        Host.Step();
+
+        MenuScenes.Click(scenes.optionsBtn);
+        scenes.options.mscTgl.isOn = true;
+        MenuScenes.Click(scenes.optionsBackBtn);
+        Assert.False(scenes.music.GetComponent<AudioSource>().isPlaying);
+        Assert.Same(sounds.cancel, sounds.GetComponent<AudioSource>().clip);
     }
 
     [Fact]

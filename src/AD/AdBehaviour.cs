@@ -29,6 +29,7 @@ namespace AD
 		void Awake() {
 			if (instance != null) {
 				Destroy(gameObject);
+				return;
 			}
 
 			instance = this;
@@ -87,7 +88,7 @@ namespace AD
 
 		void OnDestroy()
         {
-			if (ads != null && ads.Length > 0 && Singleton.instance != null) {
+			if (instance == this && ads != null && ads.Length > 0 && Singleton.instance != null) {
 				AdInterface adInterface = Singleton.instance;
 				for (int i = 0; i < ads.Length; i++) {
 					if (ads[i].executeAtEnd) {

@@ -1,4 +1,3 @@
-#if (UNITY_IOS || UNITY_ANDROID)
 using UnityEngine;
 using System;
 
@@ -24,7 +23,11 @@ namespace AD
 
         public string GetAdUnit()
         {
+#if UNITY_IOS
+            return adUnitSpcmIOS;
+#else
             return adUnitSpcmAnd;
+#endif
         }
 
         #region Enums
@@ -49,4 +52,3 @@ namespace AD
         public static AdInterface instance = null;
     }
 }
-#endif

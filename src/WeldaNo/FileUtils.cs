@@ -16,7 +16,7 @@ namespace WeldaNo {
 		/// <param name="strData">String data.</param>
 		public bool SaveToFile(string path, string fileName, string strData)
 		{
-            string fullPath = System.IO.Path.Combine(defaultPath, fileName);
+            string fullPath = System.IO.Path.Combine(path, fileName);
 
 			FileStream fstream;
 

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly ManualResetEvent finished = new ManualResetEvent(false);
 
@@ -28,6 +28,8 @@ namespace UnityEngine
             }
             ThreadPool.QueueUserWorkItem(_ => Fetch(url, host));
         }
+
+        public void Dispose() { finished.Dispose(); }
 
         void Fetch(string url, string host)
         {

@@ -44,13 +44,16 @@ namespace EvvaRex.Shared {
 	
 		/// <summary>
 		/// Advances i to the first end character (or to a space, when stopOnSpace is set) and
-		/// returns the text before it, leaving i on that character.
+		/// returns the text before it, leaving i on that character; the text ending first raises
+		/// XMLParsingException.
 		/// </summary>
 		protected static string GetValue (string str, ref int i, char endChar, char endChar2, bool stopOnSpace)
 		{
 			int begin = i;
-			while ((!stopOnSpace || !IsSpace (str [i])) && str [i] != endChar && str [i] != endChar2)
+			while (i < str.Length && (!stopOnSpace || !IsSpace (str [i])) && str [i] != endChar && str [i] != endChar2)
 				i++;
+			if (i >= str.Length)
+				throw new XMLParsingException ("Unexpected end of text");
 			return str.Substring (begin, i - begin);
 		}
 	
