@@ -151,6 +151,7 @@ public class AirplaneStore : MonoBehaviour {
 	void Awake ( ){
 		if (instance != null) {
 			Destroy (gameObject);
+			return;
 		}
 		instance = this;
 		this.state = StoreState.CLOSED;

@@ -32,6 +32,7 @@ public class FollowAirplane : MonoBehaviour
 		if (instance != null)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}

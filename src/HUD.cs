@@ -36,6 +36,7 @@ public class HUD : MonoBehaviour
 		if (instance != null)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}

@@ -22,6 +22,7 @@ public class MinimapCamera : MonoBehaviour {
 	void Awake(){
 		if (instance != null) {
 			Destroy(gameObject);
+			return;
 		}
 		instance = this;
 	}

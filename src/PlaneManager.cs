@@ -62,6 +62,7 @@ public class PlaneManager : MonoBehaviour
         if(Instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
         LoadPack();

@@ -32,7 +32,10 @@ public class StarterPackStore : MonoBehaviour {
 	private void Awake()
 	{
 		if( instance !=null )
+		{
 			Destroy(this.gameObject);
+			return;
+		}
 		
 		instance= this;
 	}
