@@ -47,13 +47,13 @@ public class Localization {
 		if (Instance.globalStrings == null)
 			Instance.Setup();
 		
-		Dictionary <string, Dictionary<string, string>> lang = Instance.globalStrings;
+		Dictionary <string, Dictionary<string, string>> strings = Instance.globalStrings;
 		
-		if (lang.ContainsKey(key))
+		if (strings.ContainsKey(key))
 		{
-			if(lang[key].ContainsKey(instance.lang))
+			if(strings[key].ContainsKey(instance.lang))
 			{
-				return lang[key][instance.lang];
+				return strings[key][instance.lang];
 			}
 			else
 			{
@@ -74,13 +74,13 @@ public class Localization {
 		if (Instance.globalStrings == null)
 			Instance.Setup();
 		
-		Dictionary <string, Dictionary<string, string>> g_lang = Instance.globalStrings;
+		Dictionary <string, Dictionary<string, string>> strings = Instance.globalStrings;
 		
-		if (g_lang.ContainsKey(key))
+		if (strings.ContainsKey(key))
 		{
-			if(g_lang[key].ContainsKey(lang))
+			if(strings[key].ContainsKey(lang))
 			{
-				return g_lang[key][lang];
+				return strings[key][lang];
 			}
 			else
 			{
@@ -92,11 +92,11 @@ public class Localization {
 
 	protected string KeyInDefaultLanguage(string key)
 	{
-		Dictionary <string, Dictionary<string, string>> lang = Instance.globalStrings;
+		Dictionary <string, Dictionary<string, string>> strings = Instance.globalStrings;
 		
-		if (lang[key].ContainsKey(defaultLang))
+		if (strings[key].ContainsKey(defaultLang))
 		{
-			return lang[key][defaultLang];
+			return strings[key][defaultLang];
 		}
 		
 		return "[!]";
@@ -112,11 +112,11 @@ public class Localization {
 		if (Instance.airpStrings == null)
 			Instance.SetupAirp();
 		
-		Dictionary <string, Dictionary<string, string>> lang = Instance.airpStrings;
+		Dictionary <string, Dictionary<string, string>> strings = Instance.airpStrings;
 		
-		if (lang.ContainsKey(key))
+		if (strings.ContainsKey(key))
 		{
-			return lang[key][instance.lang];
+			return strings[key][instance.lang];
 		}
 		return "[!]String Key not found[!]";
 	}
