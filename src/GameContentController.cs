@@ -28,8 +28,7 @@ public class GameContentController : MonoBehaviour {
 			case StateKeeper.gameMode.FREE_FLIGHT:
 				return content.freeFlights;
 			default:
-				Campaign[] temp = new Campaign[0];
-				return temp;
+				return new Campaign[0];
 		}
 	}
 
