@@ -15,7 +15,7 @@ public class GameContentInstance : MonoBehaviour {
 		get{
 			if(instance == null){
 				GameObject resource =  Resources.Load("GameContentInstance") as GameObject;
-				GameObject inst = GameObject.Instantiate(resource) as GameObject;
+				GameObject inst = GameObject.Instantiate(resource);
 				instance = inst.GetComponent<GameContentInstance>();
 			}
 			
