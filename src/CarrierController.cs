@@ -47,9 +47,9 @@ public class CarrierController : MonoBehaviour {
 		}else{
 			Vector3 forward = transform.forward * 80f;
 
-			Transform temp = (Transform)Instantiate(explosion, transform.position + Vector3.up*10f, Quaternion.identity);
-			Transform temp1 = (Transform)Instantiate(explosion, transform.position + Vector3.up*10f +forward, Quaternion.identity);
-			Transform temp2 = (Transform)Instantiate(explosion, transform.position + Vector3.up*10f - forward, Quaternion.identity);
+			Instantiate(explosion, transform.position + Vector3.up*10f, Quaternion.identity);
+			Instantiate(explosion, transform.position + Vector3.up*10f +forward, Quaternion.identity);
+			Instantiate(explosion, transform.position + Vector3.up*10f - forward, Quaternion.identity);
 			StartCoroutine(StaticMethods.Die(3f, false));
 		}
 	}

@@ -33,7 +33,7 @@ public class EnemyContainer : MonoBehaviour {
         // Example with three prefabs and two points: successive calls place prefabs 0, 1 and 2 at
         // points 0, 1 and 0. Each index wraps to zero after passing the end of its array. When
         // isTarget is set, the prefab must carry a DamageReceiver.
-        Transform trf = (Transform)Instantiate(prefabs[prefindex], spawnPoints[spwindex].position, spawnPoints[spwindex].rotation);
+        Transform trf = Instantiate(prefabs[prefindex], spawnPoints[spwindex].position, spawnPoints[spwindex].rotation);
         prefindex++;
         spwindex++;
         if (isTarget)

@@ -25,7 +25,7 @@ public class EnemyInstancerTut : MonoBehaviour
             GameObject instance         = this.prefabsToInstance[i].Instance();
             instance.transform.parent   = transf;
             this.instances.Add(instance);
-            DamageReceiver dmg          = instance.GetComponent<DamageReceiver>() as DamageReceiver;
+            DamageReceiver dmg          = instance.GetComponent<DamageReceiver>();
             dmg.sendUnityDeathEvent     = true;
             dmg.onDeath.AddListener(EnemyDestroyed);
 
@@ -80,9 +80,7 @@ public class EnemyInstancerTut : MonoBehaviour
 
         public GameObject Instance()
         {
-            GameObject go = Instantiate(pref, origimRef.position, origimRef.rotation) as GameObject;
-
-            return go;
+            return Instantiate(pref, origimRef.position, origimRef.rotation);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace Survival
                                  pos.y + UnityEngine.Random.Range(-randomRate, randomRate),
                                  pos.z + UnityEngine.Random.Range(-randomRate, randomRate));
             }
-            GameObject go = Instantiate(pref, pos, transf.rotation) as GameObject;
+            GameObject go = Instantiate(pref, pos, transf.rotation);
 
             if(this.onSpawned != null)
             {
