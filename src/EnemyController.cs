@@ -24,7 +24,7 @@ public class EnemyController : MonoBehaviour
 
 
 	UISprite camFrame;
-    UITextInstance enemyname;
+    UITextInstance enemyNameText;
 	UIProgressBar lifeBar;
 	
 	
@@ -91,7 +91,7 @@ public class EnemyController : MonoBehaviour
 		Rect enemyNameRect = holderRect;
 		enemyNameRect.x += 0.02f*Screen.width;
 
-		enemyname = UIManager.Instance.GetEnemyText((int)enemyNameRect.x,(int)enemyNameRect.y,enemyNameRect.width,enemyNameRect.height*1.5f);
+		enemyNameText = UIManager.Instance.GetEnemyText((int)enemyNameRect.x,(int)enemyNameRect.y,enemyNameRect.width,enemyNameRect.height*1.5f);
 
 		position = camFrame.position;
 		scale = new Vector3(camFrame.scale.x,camFrame.scale.y,camFrame.scale.z);
@@ -126,7 +126,7 @@ public class EnemyController : MonoBehaviour
 
 		if(val == 0)
 		{
-			enemyname.hidden =true;
+			enemyNameText.hidden =true;
 		}
 	}
 	
@@ -184,8 +184,8 @@ public class EnemyController : MonoBehaviour
 
 
 
-        enemyname.text = enemyName;
-        enemyname.hidden =false;
+        enemyNameText.text = enemyName;
+        enemyNameText.hidden =false;
         camObj.GetComponent<Camera>().enabled = true;
         
     }
@@ -217,7 +217,7 @@ public class EnemyController : MonoBehaviour
 	public void AnimateCameraOff()
 	{
 		camObj.GetComponent<Camera>().enabled=false;		
-        enemyname.hidden = true;
+        enemyNameText.hidden = true;
 		
 		lifeBar.hidden=true;
 		StopCoroutine("ShowingIn");
@@ -229,7 +229,7 @@ public class EnemyController : MonoBehaviour
 		camObj.GetComponent<Camera>().enabled=false;
 		isCamActive = false;
 		camFrame.hidden = true;
-		enemyname.hidden = true;				
+		enemyNameText.hidden = true;				
 		// Stops both animations so a running open cannot re-enable the camera afterwards.
 		StopCoroutine("ShowingIn");
 		StopCoroutine("ShowingOff");

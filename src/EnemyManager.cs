@@ -35,12 +35,12 @@ public class EnemyManager : MonoBehaviour {
         airplanesAI.Remove(ai);
     }
 
-    public void Add(PathFollower ai) {
-        followers.Add(ai);
+    public void Add(PathFollower follower) {
+        followers.Add(follower);
     }
 
-    public void Remove(PathFollower ai) {
-        followers.Remove(ai);
+    public void Remove(PathFollower follower) {
+        followers.Remove(follower);
     }
 
     public void Stop() {

@@ -48,8 +48,8 @@ namespace Survival
         {
             for( int i = 0; i < wavePref.GetRandomizedAmmount(); i++)
             {
-                Transform tgt = GetNextSpawnPoint(wavePref.spawnPosition);
-                SpawnNext(wavePref.GetPrefab(), tgt);
+                Transform spawnPoint = GetNextSpawnPoint(wavePref.spawnPosition);
+                SpawnNext(wavePref.GetPrefab(), spawnPoint);
             }
         }
 
