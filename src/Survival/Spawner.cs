@@ -48,8 +48,8 @@ namespace Survival
         {
             for( int i = 0; i < wavePref.GetRandomizedAmmount(); i++)
             {
-                Transform tgt = GetNextSpawnPoint(wavePref.spawnPosition);
-                SpawnNext(wavePref.GetPrefab(), tgt);
+                Transform spawnPoint = GetNextSpawnPoint(wavePref.spawnPosition);
+                SpawnNext(wavePref.GetPrefab(), spawnPoint);
             }
         }
 
@@ -62,7 +62,7 @@ namespace Survival
                                  pos.y + UnityEngine.Random.Range(-randomRate, randomRate),
                                  pos.z + UnityEngine.Random.Range(-randomRate, randomRate));
             }
-            GameObject go = Instantiate(pref, pos, transf.rotation) as GameObject;
+            GameObject go = Instantiate(pref, pos, transf.rotation);
 
             if(this.onSpawned != null)
             {
