@@ -33,7 +33,7 @@ public class AdjustAccelerometer : MonoBehaviour
         txtRct = RectUtility.PropToRect(txtProp);
 
         int size = (int)(textPropSize * Screen.height);
-        textstyle.fontSize = (int)(size);
+        textstyle.fontSize = size;
 
         Rect rct = RectUtility.PropToRectHSqr(btnProp);
         rct.x = area.x + area.width * 0.5f - rct.width * 0.5f;

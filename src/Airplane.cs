@@ -177,7 +177,7 @@ public class Airplane : MonoBehaviour{
 	void Awake() {
 		
 		if(cockpitPref != null){
-			GameObject obj = Instantiate(cockpitPref, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject obj = Instantiate(cockpitPref, Vector3.zero, Quaternion.identity);
 			Transform t = obj.transform;
 			cockpit = obj.GetComponent<Cockpit>();
 			t.parent = transform;
@@ -304,7 +304,7 @@ public class Airplane : MonoBehaviour{
 			return;	
 		}
 		
-		GameObject lg = Instantiate(landingGearsPref) as GameObject;
+		GameObject lg = Instantiate(landingGearsPref);
 		lg.transform.parent = body.transform;
 		lg.transform.localPosition = landingGearsPref.transform.localPosition;
 		lg.transform.localRotation = landingGearsPref.transform.localRotation;

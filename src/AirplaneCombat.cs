@@ -218,7 +218,7 @@ public class AirplaneCombat : MonoBehaviour
 
         if (ammo.type == AmmoType.UNGUIDED_MISSILE)
         {
-            FireMissile((GameObject)null);
+            FireMissile(null);
         }
         else
         {

@@ -79,13 +79,13 @@ public class AmmoPool : MonoBehaviour {
 	{
 		enemyCachedBullets = new Queue<BulletController>();
 
-		Transform bullet = Instantiate(enemyBulletPref) as Transform;
+		Transform bullet = Instantiate(enemyBulletPref);
 
 		bullet.gameObject.SetActive(false);
 
 		for (int i = 0; i < enemyBulletAmmount; i++)
 		{
-			bullet = Instantiate(enemyBulletPref) as Transform;
+			bullet = Instantiate(enemyBulletPref);
 			enemyCachedBullets.Enqueue(bullet.GetComponent<BulletController>());
 			
 			bullet.gameObject.transform.parent = transform;
@@ -99,14 +99,14 @@ public class AmmoPool : MonoBehaviour {
 
 		playerCachedBullets = new Queue<BulletController>();
 		
-		Transform bullet = Instantiate(playerBulletPref) as Transform;
+		Transform bullet = Instantiate(playerBulletPref);
 
 		bullet.gameObject.SetActive(false);
 		
 		for (int i = 0; i < playerBulletAmmount; i++)
 		{
 			
-			bullet = Instantiate(playerBulletPref) as Transform;
+			bullet = Instantiate(playerBulletPref);
 			playerCachedBullets.Enqueue(bullet.GetComponent<BulletController>());
 			
 			bullet.gameObject.transform.parent = transform;

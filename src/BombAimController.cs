@@ -40,7 +40,7 @@ public class BombAimController : MonoBehaviour
 	{
 		g = -Physics.gravity.y;
 
-        aimPoint = (Transform)Instantiate(aimPointprefab, transform.position, transform.rotation);
+        aimPoint = Instantiate(aimPointprefab, transform.position, transform.rotation);
         aimPoint.parent = transform;
 
         aimPoint.gameObject.SetActive(false);

@@ -65,7 +65,7 @@ public class ExplosionPool : MonoBehaviour {
 		Vector3 parentPos = transform.position;
 		for(uint i=0; i < maxSimple; i++){
 			
-			clone = GameObject.Instantiate(simpleExp, Vector3.zero, Quaternion.identity) as GameObject;
+			clone = GameObject.Instantiate(simpleExp, Vector3.zero, Quaternion.identity);
 			simplePool[i] = clone.GetComponent<ExplosionController>();
 		}
 
@@ -74,7 +74,7 @@ public class ExplosionPool : MonoBehaviour {
 
 		for(uint i=0; i < maxHuge; i++){
 			
-			clone = GameObject.Instantiate(hugeExp, Vector3.zero, Quaternion.identity) as GameObject;
+			clone = GameObject.Instantiate(hugeExp, Vector3.zero, Quaternion.identity);
 			hugePool[i] = clone.GetComponent<ExplosionController>();
 		}
 

@@ -6,12 +6,12 @@ public class HitableObject : MonoBehaviour {
   public Transform hitParticle;
 
   public void Hit(RaycastHit hit){
-    Transform h = Instantiate (hitParticle, hit.point, Quaternion.FromToRotation(Vector3.up,hit.normal))as Transform;
+    Transform h = Instantiate (hitParticle, hit.point, Quaternion.FromToRotation(Vector3.up,hit.normal));
     h.GetComponent<ParticleEmitter>().Emit();
   }
 
   public void Hit(Vector3 pos){
-    Transform h = Instantiate (hitParticle, pos, Quaternion.identity)as Transform;
+    Transform h = Instantiate (hitParticle, pos, Quaternion.identity);
     h.GetComponent<ParticleEmitter>().Emit();
   }
 }

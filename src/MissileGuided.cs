@@ -40,7 +40,7 @@ public class MissileGuided : MonoBehaviour
 
     void Detonate()
     {
-        GameObject tempGo = Instantiate(explosion, transform.position, transform.rotation) as GameObject;
+        GameObject tempGo = Instantiate(explosion, transform.position, transform.rotation);
         ExplosionController explosionController = tempGo.GetComponent<ExplosionController>();
 
         if (explosionController)

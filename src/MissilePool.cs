@@ -88,7 +88,7 @@ public class MissilePool : MonoBehaviour {
 		for (int i = 0; i < maxSimpleMissiles; i++)
 		{
 			go = GameObject.Instantiate(simpleMissilePref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			missiles.Add(go.GetComponent<MissileController>());
 			go.SetActive(false);
@@ -102,7 +102,7 @@ public class MissilePool : MonoBehaviour {
 		for (int i = 0; i < maxRockets; i++)
 		{
 			go = GameObject.Instantiate(rocketPref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			rockets.Add(go.GetComponent<MissileController>());
 			go.SetActive(false);
@@ -114,7 +114,7 @@ public class MissilePool : MonoBehaviour {
 		for (uint i = 0; i < maxTrails; i++)
 		{
 			go = GameObject.Instantiate(trailPref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			// Trails stay parented to the pool and are never removed from the list; they are
 			// shared in turn rather than taken out like missiles.
 			trails.Add(new MissileTrail(i, go, transform));
@@ -128,7 +128,7 @@ public class MissilePool : MonoBehaviour {
 		for (int i = 0; i < maxMulti; i++)
 		{
 			go = GameObject.Instantiate(multiPref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			multiMissiles.Add(go.GetComponent<MultiMissileController>());
 			go.SetActive(false);
@@ -140,7 +140,7 @@ public class MissilePool : MonoBehaviour {
 		for (int i = 0; i < maxAGM; i++)
 		{
 			go = GameObject.Instantiate(AGM_Pref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			AGMs.Add(go.GetComponent<MissileController>());
 			go.SetActive(false);
@@ -152,7 +152,7 @@ public class MissilePool : MonoBehaviour {
 		for (int i = 0; i < maxBombs; i++)
 		{
 			go = GameObject.Instantiate(bombPref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			bombs.Add(go.GetComponent<MissileController>());
 			go.SetActive(false);
@@ -162,7 +162,7 @@ public class MissilePool : MonoBehaviour {
 		for (int i = 0; i < maxEnemySimple; i++)
 		{
 			go = GameObject.Instantiate(enemySimplePref, 
-											transform.position, Quaternion.identity) as GameObject;
+											transform.position, Quaternion.identity);
 			go.transform.parent = this.transform;
 			enemySimple.Add(go.GetComponent<MissileControllerAI>());
 			go.SetActive(false);

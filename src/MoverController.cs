@@ -138,7 +138,7 @@ public class MoverController : MonoBehaviour {
 
 	public float SpeedMs {
 		get {
-			return (float)throttle;
+			return throttle;
 		}
 	}
 

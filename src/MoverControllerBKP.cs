@@ -109,7 +109,7 @@ public class MoverControllerBKP : MonoBehaviour
         if(StateKeeper.Instance.MMControl == MovementControl.TouchPad)
         {
             GameObject _new = new GameObject("_joystick");
-            _new.layer = (int)LayerMask.NameToLayer("UI Layer");
+            _new.layer = LayerMask.NameToLayer("UI Layer");
             _new.transform.position = new Vector3(pos.x + size.x*0.5f, pos.y + size.y*0.5f + 10*spriteCoefficient, 0f);
 
             joystickSprite = CSpriteManager.Instance.AddSprite(_new, size.x/3f, size.y/3f, 3,79,40,40, false);

@@ -44,7 +44,7 @@ public class ObjectDropper : MonoBehaviour
 		
 		for(int i=0;i<totalObjs;i++)
 		{
-			GameObject go=GameObject.Instantiate(objPref,startRef.position,Quaternion.identity)as GameObject;
+			GameObject go=GameObject.Instantiate(objPref,startRef.position,Quaternion.identity);
 			
 			go.transform.parent = transform;	
 			objects.Add(go);	

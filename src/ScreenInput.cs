@@ -354,7 +354,7 @@ public class ScreenInput : MonoBehaviour
 	void SetDelegadesActions ()
 	{
 		GameObject player = GameObject.Find ("Player");
-		if ((bool)player) {
+		if (player) {
 			MachineGun machinegun = player.GetComponent<MachineGun> ();
 			machineOn = new Actions(machinegun.StartShooting);
 			machineOff = new Actions(machinegun.StopShooting);

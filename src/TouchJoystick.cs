@@ -30,10 +30,10 @@ public class TouchJoystick : MonoBehaviour {
 		
 		UIToolkit tk = UIManager.Instance.uiGameplay;
 		
-		joystick = (UISprite)tk.addSprite("CIRCULO_MOVEL.png",(int)joyPos.x,(int)joyPos.y);
+		joystick = tk.addSprite("CIRCULO_MOVEL.png",(int)joyPos.x,(int)joyPos.y);
 		joystick.setSize(joyPos.width, joyPos.height);
 		
-		background = (UISprite)tk.addSprite("compass.png",(int)joyPos.x,(int)joyPos.y);
+		background = tk.addSprite("compass.png",(int)joyPos.x,(int)joyPos.y);
 		background.centerize();
 		background.setSize(bgPos.width, bgPos.height);
 		
