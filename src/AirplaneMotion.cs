@@ -159,7 +159,6 @@ public class AirplaneMotion : MonoBehaviour
         airplane = PlaneManager.Instance.Airplane;
         airplane.transform.localPosition = Vector3.zero;
         Transform plane = PlaneManager.Instance.transform;
-        float zPos = airplane.transform.localPosition.z;
         plane.parent = transform;
         plane.localPosition = Vector3.forward * PlaneManager.Instance.AdjustedVectorPos().z;
         plane.localRotation = Quaternion.Euler(0, 0, 180);

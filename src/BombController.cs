@@ -57,7 +57,7 @@ public class BombController : MonoBehaviour
 		{
             if (transform.position.y <= hit.point.y)
             {
-				Transform exp = Instantiate(explosionPrefab, impactPoint, Quaternion.FromToRotation(Vector3.up, hit.normal)) as Transform;
+				Instantiate(explosionPrefab, impactPoint, Quaternion.FromToRotation(Vector3.up, hit.normal));
 				
                 ExplosionPool.Instance.Explode(ExplosionPool.ExplosionType.simple, transform.position);
                 Collider[] colliders = Physics.OverlapSphere(impactPoint, explosionRadius);

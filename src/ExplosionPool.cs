@@ -62,7 +62,6 @@ public class ExplosionPool : MonoBehaviour {
 		simplePool = new ExplosionController[maxSimple];
 		
 		GameObject clone;
-		Vector3 parentPos = transform.position;
 		for(uint i=0; i < maxSimple; i++){
 			
 			clone = GameObject.Instantiate(simpleExp, Vector3.zero, Quaternion.identity);

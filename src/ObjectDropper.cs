@@ -76,8 +76,6 @@ public class ObjectDropper : MonoBehaviour
 			
 			if(randomDirection)
 			{
-				Vector3 minDir=this.minDir;
-				Vector3 maxDir=this.maxDir;
 				dir = new Vector3(Random.Range(minDir.x,maxDir.x),Random.Range(minDir.y,maxDir.y),Random.Range(minDir.z,maxDir.z));
 			}
 			

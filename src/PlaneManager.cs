@@ -137,9 +137,8 @@ public class PlaneManager : MonoBehaviour
             Debug.LogError("Invalid Airplane Index: " + index);
             return null;
         }
-        GameObject air = Instantiate(Airplanes[index],
+        return Instantiate(Airplanes[index],
             transform.position + Airplanes[index].transform.position, Quaternion.identity);
-        return air;
     }
 
     /// <summary>
@@ -157,8 +156,7 @@ public class PlaneManager : MonoBehaviour
             return null;
         }
         GameObject air = Instantiate(Airplanes[index]);
-        Airplane an = air.GetComponent<Airplane>();
-        return an;
+        return air.GetComponent<Airplane>();
     }
 
     /// <summary>
@@ -175,8 +173,7 @@ public class PlaneManager : MonoBehaviour
             return null;
         }
         GameObject air = Instantiate(Airplanes[index]);
-        Airplane an = air.GetComponent<Airplane>();
-        return an;
+        return air.GetComponent<Airplane>();
     }
 
     /// <summary>

@@ -133,7 +133,6 @@ public class ScreenInput : MonoBehaviour
 		machinegunPos.SetSizeAndPosition (machinegun_btn);
 		weaponsPos.SetSizeAndPosition (weapons_btn);
 		Rect pos = changeWeaponPos.GetRect();
-		Rect aux2 = changeWeaponPos.position;
 		nextweapon_btn.setSize(pos.width, pos.height);
 		nextweapon_btn.pixelsFromTopLeft((int) pos.y, (int) pos.x);
 		prevweapon_btn.setSize(pos.width, pos.height);

@@ -17,8 +17,6 @@ public class MultiMissileController : MissileController
         if (stop)
             return;
 
-        Vector3 preCastPos = transform.position;
-
         //accelerates to maximum speed
         if (currentSpeed < maxSpeed)
             currentSpeed += velocityAdd * deltaTime;
@@ -34,7 +32,6 @@ public class MultiMissileController : MissileController
         stop = true;
         MissilePool mp = MissilePool.Instance;
         Vector3 originalPos = transf.position;
-        Vector3 pos = Vector3.zero;
 
         for (int i = 0, j = 0; i < amount; i++)
         {
