@@ -141,18 +141,18 @@ public class AirplaneCombat : MonoBehaviour
             ammoId = 0;
         }
 
-        int prev = 0;
-        while (prev < missiles.Length && missiles[ammoId].amount == 0)
+        int skipped = 0;
+        while (skipped < missiles.Length && missiles[ammoId].amount == 0)
         {
             ammoId++;
             if (ammoId >= missiles.Length)
             {
                 ammoId = 0;
             }
-            prev++;
+            skipped++;
         }
 
-        if (prev >= missiles.Length) ammoId = 0;
+        if (skipped >= missiles.Length) ammoId = 0;
 
         if (missiles[ammoId].isMulti)
         {
@@ -176,18 +176,18 @@ public class AirplaneCombat : MonoBehaviour
             ammoId = missiles.Length - 1;
         }
 
-        int prev = 0;
-        while (prev < missiles.Length && missiles[ammoId].amount == 0)
+        int skipped = 0;
+        while (skipped < missiles.Length && missiles[ammoId].amount == 0)
         {
             ammoId--;
             if (ammoId < 0)
             {
                 ammoId = missiles.Length - 1;
             }
-            prev++;
+            skipped++;
         }
 
-        if (prev >= missiles.Length) ammoId = 0;
+        if (skipped >= missiles.Length) ammoId = 0;
 
         if (missiles[ammoId].isMulti)
         {

@@ -40,8 +40,8 @@ public class MissileGuided : MonoBehaviour
 
     void Detonate()
     {
-        GameObject tempGo = Instantiate(explosion, transform.position, transform.rotation);
-        ExplosionController explosionController = tempGo.GetComponent<ExplosionController>();
+        GameObject explosionObj = Instantiate(explosion, transform.position, transform.rotation);
+        ExplosionController explosionController = explosionObj.GetComponent<ExplosionController>();
 
         if (explosionController)
             ExplosionPool.Instance.Explode(ExplosionPool.ExplosionType.simple, transform.position);

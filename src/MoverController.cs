@@ -31,11 +31,11 @@ public class MoverController : MonoBehaviour {
 
 	private float yaw;
 	private float pitch;
-	private float row;
+	private float roll;
 
 	private float lastYaw;
 	private float lastPitch;
-	private float lastRow;
+	private float lastRoll;
 
 	private float easingFactor;
 	private float agilityFactor;
@@ -203,27 +203,27 @@ public class MoverController : MonoBehaviour {
 		GameInput.Instance.Reset();
 		VirtualJoystickRegion.Reset();
 
-		lastYaw = yaw = lastPitch = pitch = lastRow = row = 0f;
+		lastYaw = yaw = lastPitch = pitch = lastRoll = roll = 0f;
 	}
 
 	void Update () 
 	{
         lastYaw = yaw;
         lastPitch = pitch;
-        lastRow = row;
+        lastRoll = roll;
 
 		// input from on screen joystick
 		if(StateKeeper.Instance.MMControl == MovementControl.TouchPad)
 		{
 			yaw     = VirtualJoystickRegion.VJRnormals.x;
 			pitch   = VirtualJoystickRegion.VJRnormals.y;
-            row     = VirtualJoystickRegion.VJRnormals.x;
+            roll    = VirtualJoystickRegion.VJRnormals.x;
         }
 		else
 		{
 			yaw     = GameInput.Instance.horizontal;
             pitch   = GameInput.Instance.vertical;
-            row     = GameInput.Instance.horizontal;
+            roll    = GameInput.Instance.horizontal;
         }
 
         if(invertY)
@@ -260,7 +260,7 @@ public class MoverController : MonoBehaviour {
 
         if (advancedControl)
 		{
-			rotAngle = Vector3.right * pitch * agilityFactor * 2f + Vector3.forward * -row * agilityFactor * 5f;
+			rotAngle = Vector3.right * pitch * agilityFactor * 2f + Vector3.forward * -roll * agilityFactor * 5f;
 			transf.Rotate(rotAngle, Space.Self);
 			transf.Rotate(-NormalizedYawAngle(zRotation) * Vector3.up * agilityFactor * 1.5f, Space.World);
 		}

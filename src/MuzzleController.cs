@@ -21,9 +21,9 @@ public class MuzzleController : MonoBehaviour {
 		transform.localScale = startScale;
 		transform.rotation = startRot;
 
-		float rand = Random.Range(0.5f, scaleFactor);
-		float rand2 = Random.Range(0,rotationFactor);
-		transform.localRotation = Quaternion.Euler(Vector3.forward * rand2);
-		transform.localScale = new Vector3(rand, rand, 1);
+		float scale = Random.Range(0.5f, scaleFactor);
+		float roll = Random.Range(0,rotationFactor);
+		transform.localRotation = Quaternion.Euler(Vector3.forward * roll);
+		transform.localScale = new Vector3(scale, scale, 1);
 	}
 }

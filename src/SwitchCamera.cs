@@ -38,7 +38,7 @@ public class SwitchCamera : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		int cameraAux = cam;
+		int previousCam = cam;
 		
 		if(Input.GetKeyDown("c"))
 		{
@@ -51,9 +51,9 @@ public class SwitchCamera : MonoBehaviour {
 			cam = 1;
 		}
 		
-		if ( cameraAux != cam )	
+		if ( previousCam != cam )	
 		{
-			cameraList[cameraAux].SetActive(false);
+			cameraList[previousCam].SetActive(false);
 			mainCamera.transform.parent = cameraList[cam].transform;
 			mainCamera.transform.localPosition = Vector3.zero;
 			cameraList[cam].SetActive(true);
@@ -65,13 +65,13 @@ public class SwitchCamera : MonoBehaviour {
 	}
 
 	public void SwitchCam(){
-		int cameraAux = cam;
+		int previousCam = cam;
 
 		if (++cam >= cameraList.Length){
 			cam = 0;
 		}
 		
-		cameraList[cameraAux].SetActive(false);
+		cameraList[previousCam].SetActive(false);
 		mainCamera.transform.parent = cameraList[cam].transform;
 		mainCamera.transform.localPosition = Vector3.zero;
 		cameraList[cam].SetActive(true);
