@@ -44,7 +44,7 @@ public class ObjectDropper : MonoBehaviour
 		
 		for(int i=0;i<totalObjs;i++)
 		{
-			GameObject go=GameObject.Instantiate(objPref,startRef.position,Quaternion.identity)as GameObject;
+			GameObject go=GameObject.Instantiate(objPref,startRef.position,Quaternion.identity);
 			
 			go.transform.parent = transform;	
 			objects.Add(go);	
@@ -76,8 +76,6 @@ public class ObjectDropper : MonoBehaviour
 			
 			if(randomDirection)
 			{
-				Vector3 minDir=this.minDir;
-				Vector3 maxDir=this.maxDir;
 				dir = new Vector3(Random.Range(minDir.x,maxDir.x),Random.Range(minDir.y,maxDir.y),Random.Range(minDir.z,maxDir.z));
 			}
 			

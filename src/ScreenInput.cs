@@ -133,7 +133,6 @@ public class ScreenInput : MonoBehaviour
 		machinegunPos.SetSizeAndPosition (machinegun_btn);
 		weaponsPos.SetSizeAndPosition (weapons_btn);
 		Rect pos = changeWeaponPos.GetRect();
-		Rect aux2 = changeWeaponPos.position;
 		nextweapon_btn.setSize(pos.width, pos.height);
 		nextweapon_btn.pixelsFromTopLeft((int) pos.y, (int) pos.x);
 		prevweapon_btn.setSize(pos.width, pos.height);
@@ -354,7 +353,7 @@ public class ScreenInput : MonoBehaviour
 	void SetDelegadesActions ()
 	{
 		GameObject player = GameObject.Find ("Player");
-		if ((bool)player) {
+		if (player) {
 			MachineGun machinegun = player.GetComponent<MachineGun> ();
 			machineOn = new Actions(machinegun.StartShooting);
 			machineOff = new Actions(machinegun.StopShooting);
