@@ -314,7 +314,7 @@ public class AirplaneStore : MonoBehaviour {
 		this.backRct.width = this.backRct.height;
 		
 		this.buyBtnRect = RectUtility.PropToRect(this.buyBtnProp );
-		this.buyBtnRect.x = ((float)Screen.width * 0.5f) - (this.buyBtnRect.width * 0.5f);
+		this.buyBtnRect.x = (Screen.width * 0.5f) - (this.buyBtnRect.width * 0.5f);
 
 		select.gameObject.SetActive ( false );
 		rent.gameObject.SetActive ( false );

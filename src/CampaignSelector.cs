@@ -97,7 +97,7 @@ public class CampaignSelector : MonoBehaviour {
 	}
 
 	private void CreateButtom(Campaign campaign, int index){
-		GameObject aux = (GameObject)Instantiate (buttomPref);
+		GameObject aux = Instantiate (buttomPref);
 
 		if (aux == null) {
 			return;

@@ -13,7 +13,7 @@ public class IAPStore : MonoBehaviour {
             if (instance == null)
             {
                 var t = Resources.Load("IAPStore") as GameObject;
-                var go = Instantiate(t) as GameObject;
+                var go = Instantiate(t);
                 instance = go.GetComponent<IAPStore>();
                 instance.Setup();
             }

@@ -71,7 +71,7 @@ public class ItemsPanel : MonoBehaviour {
 
 	private GameObject InstantiateButtom(ItemInfo item)
 	{
-		GameObject go = Instantiate(buttomPrefab) as GameObject;
+		GameObject go = Instantiate(buttomPrefab);
 		StoreItem storeItm = go.GetComponent<StoreItem>();
 		
 		string priceStr = WeldaNoIAP.GetItemPriceAsString(item.id);

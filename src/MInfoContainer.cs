@@ -40,7 +40,7 @@ public class MInfoContainer : MonoBehaviour
             mInfos[i].commingSoon = mi.commingSoon;
             mInfos[i].useCustomDotTexture = mi.useCustomDotTexture;
             mInfos[i].customDotTexture = mi.customDotTexture;
-            (mInfos[i] as MissionInfo).GetComponent<LookAtTarget>().target = lookTgt;
+            mInfos[i].GetComponent<LookAtTarget>().target = lookTgt;
 
             if (dotOnly)
             {

@@ -45,7 +45,7 @@ public class MInfoSelector : MonoBehaviour
 
     MInfoContainer InstantiateMI(GameObject pref)
     {
-        GameObject inst = Instantiate(pref, parent.position, parent.rotation) as GameObject;
+        GameObject inst = Instantiate(pref, parent.position, parent.rotation);
 
         Transform instTr = inst.transform;
 

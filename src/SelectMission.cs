@@ -143,7 +143,7 @@ public class SelectMission : MonoBehaviour {
 	{
 		
 		// Instantiate the new container
-		GameObject containerInstance = Instantiate(pref,parent.position,parent.rotation) as GameObject;
+		GameObject containerInstance = Instantiate(pref,parent.position,parent.rotation);
 		Transform cTransf = containerInstance.transform;
 		// After reparenting, the local pose is reset so the container sits exactly on parent
 		// whatever the prefab's own transform is.

@@ -77,7 +77,7 @@ public class SelectMissionMenu : MonoBehaviour {
 	{
 		
 		// Instantiate the new container
-		GameObject containerInstance = Instantiate(pref) as GameObject;
+		GameObject containerInstance = Instantiate(pref);
 		Transform cTransf = containerInstance.transform;
 		// Parented under the earth's child object so the markers turn with the globe.
 		cTransf.parent = earth.childObj.transform;

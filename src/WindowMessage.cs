@@ -28,7 +28,7 @@ public class WindowMessage : MonoBehaviour
             if (instance == null)
             {
                 GameObject myPrefab = Resources.Load("MsgWindow") as GameObject;
-                GameObject myPrefabInstance = (GameObject)Instantiate(myPrefab);
+                GameObject myPrefabInstance = Instantiate(myPrefab);
                 instance = myPrefabInstance.GetComponent<WindowMessage>();
                 instance.Setup();
             }

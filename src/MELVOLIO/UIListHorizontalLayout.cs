@@ -166,7 +166,7 @@ namespace MELVOLIO {
 
 		protected void SetupItem(int index, ItemData data, RectTransform rtransf)
 		{
-			GameObject newItem = Instantiate(itemPrefab) as GameObject;
+			GameObject newItem = Instantiate(itemPrefab);
 			LayoutListItem element = newItem.GetComponent<LayoutListItem>();
 			
 			if(element == null)
