@@ -68,14 +68,8 @@ public class SelectMissionSelector : MonoBehaviour {
 
     int GetMode ()
     {
-        int mode = LEGACY;
-        
-        // The stored mode replaces the LEGACY initial value; CAROUSEL is returned when the key is
-        // missing.
-        mode = PlayerPrefs.GetInt(playerPrefsKey,CAROUSEL);
-        
-        return mode;
-        
+        // CAROUSEL is returned when the key is missing.
+        return PlayerPrefs.GetInt(playerPrefsKey,CAROUSEL);
     }
 
     // Options menu

@@ -161,8 +161,7 @@ public class TitleScreen : MonoBehaviour {
     }
 
     private bool ShouldPlayTutorial() {
-        bool showTutorial = !showed && IngameTutorial.IsPlayerFirstTime();
-        return showTutorial;
+        return !showed && IngameTutorial.IsPlayerFirstTime();
     }
 
     private void PlayTutorial() {

@@ -156,9 +156,7 @@ namespace MELVOLIO {
 				return;
 			}
 			
-			float totalWidth = 0;
-			
-			totalWidth = (itemList.Count * rtransf.GetWidth());
+			float totalWidth = itemList.Count * rtransf.GetWidth();
 			
 			contentTransf.SetWidth(totalWidth);
 			onResize.Invoke();
