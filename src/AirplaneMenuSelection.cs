@@ -68,13 +68,13 @@ public class AirplaneMenuSelection : MonoBehaviour
         
         btnDimension = buttonHeightProp * Screen.height;
         
-        Rect tempPostRect = RectUtility.PropToRect(horizontalLayoutPos);
+        Rect layoutRect = RectUtility.PropToRect(horizontalLayoutPos);
 
         horizontalLayout = new UIScrollableHorizontalLayout(10);
         horizontalLayout.beginUpdates();
-        horizontalLayout.edgeInsets = new UIEdgeInsets((int)(tempPostRect.height * 0.5f));
-        horizontalLayout.setSize(tempPostRect.width, tempPostRect.height);
-        horizontalLayout.position = new Vector3(tempPostRect.x, -tempPostRect.y, 0);
+        horizontalLayout.edgeInsets = new UIEdgeInsets((int)(layoutRect.height * 0.5f));
+        horizontalLayout.setSize(layoutRect.width, layoutRect.height);
+        horizontalLayout.position = new Vector3(layoutRect.x, -layoutRect.y, 0);
         horizontalLayout.alignMode = UIAbstractContainer.UIContainerAlignMode.Center;
         horizontalLayout.verticalAlignMode = UIAbstractContainer.UIContainerVerticalAlignMode.VCenter;
         horizontalLayout.allowTouchBeganWhenMovedOver = false;

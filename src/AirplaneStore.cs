@@ -250,8 +250,8 @@ public class AirplaneStore : MonoBehaviour {
 		this.showStatus = false;
 		Hangar.Instance.SelectAirplane();
 		canvas.SetActive(false);
-		Airplane tempAiplp = PlaneManager.Instance.GetAirplaneCompByIndex(this.selectedIndx);
-		GameEventsManager.Instance.SelectedAirplane( tempAiplp.pName );
+		Airplane airplane = PlaneManager.Instance.GetAirplaneCompByIndex(this.selectedIndx);
+		GameEventsManager.Instance.SelectedAirplane( airplane.pName );
 	}
 	
 	#endregion

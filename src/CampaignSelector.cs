@@ -97,13 +97,13 @@ public class CampaignSelector : MonoBehaviour {
 	}
 
 	private void CreateButtom(Campaign campaign, int index){
-		GameObject aux = Instantiate (buttomPref);
+		GameObject buttonObj = Instantiate (buttomPref);
 
-		if (aux == null) {
+		if (buttonObj == null) {
 			return;
 		}
 
-		CampButtom unlockedBtn = aux.GetComponent<CampButtom>();
+		CampButtom unlockedBtn = buttonObj.GetComponent<CampButtom>();
 
 		if (unlockedBtn == null) {
 			return;
@@ -115,8 +115,8 @@ public class CampaignSelector : MonoBehaviour {
 			unlockedBtn.ShowNewTag();
 		}
 
-		aux.transform.parent = buttonsPanel.transform;
-		aux.transform.localScale = Vector3.one;
+		buttonObj.transform.parent = buttonsPanel.transform;
+		buttonObj.transform.localScale = Vector3.one;
 
 		activeButtons.Add (unlockedBtn);
 	}

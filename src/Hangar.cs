@@ -155,7 +155,7 @@ public class Hangar : MonoBehaviour
             ShowSlot(0);
     }
 
-    void PreviewSlot()
+    void PreviousSlot()
     {
         if (slotIndex - 1 >= 0)
             ShowSlot(slotIndex - 1);

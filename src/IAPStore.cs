@@ -12,8 +12,8 @@ public class IAPStore : MonoBehaviour {
         get{
             if (instance == null)
             {
-                var t = Resources.Load("IAPStore") as GameObject;
-                var go = Instantiate(t);
+                var prefab = Resources.Load("IAPStore") as GameObject;
+                var go = Instantiate(prefab);
                 instance = go.GetComponent<IAPStore>();
                 instance.Setup();
             }

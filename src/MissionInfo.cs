@@ -162,11 +162,11 @@ public class MissionInfo : MonoBehaviour
         // average of exactly 4, e.g. ranks 4, 4, 4 give 12 / 3 = 4 (true) while 4, 4, 3 give about
         // 3.67 (false).
         float counter = 0;
-        Player pjson = Player.Instance;
+        Player player = Player.Instance;
 
         for (int i = 0; i < mission.PreRequisite.Count; i++)
         {
-            counter = counter + pjson.MissionRank(mission.PreRequisite[i]);
+            counter = counter + player.MissionRank(mission.PreRequisite[i]);
         }
 
         float ratio =  counter / mission.PreRequisite.Count;
@@ -222,9 +222,9 @@ public class MissionInfo : MonoBehaviour
         // missions.
         progressTxt.text = mission.GetDifficult();
 
-        bool ccompleted = Player.Instance.IsMissionCompleted(mission.missionID);
+        bool completed = Player.Instance.IsMissionCompleted(mission.missionID);
         
-        if (ccompleted)
+        if (completed)
         {
             SetupCheckedButtons();
             
@@ -311,9 +311,9 @@ public class MissionInfo : MonoBehaviour
         if (mission.type == MissionType.FREEFLIGHT)
         {
             float time = Player.Instance.GetMissionTime(mission.missionID);
-            string tit = Localization.GlobalStr("MAP_BESTIME");
-            tit = tit + " " + Timer.FormatFloatTime(time);
-            progressTxt.text = tit;
+            string bestTime = Localization.GlobalStr("MAP_BESTIME");
+            bestTime = bestTime + " " + Timer.FormatFloatTime(time);
+            progressTxt.text = bestTime;
         }
         else
         {
