@@ -54,7 +54,7 @@ namespace MELVOLIO
             else
             {
                 // The "00,0" format groups thousands with the current culture's separator and pads
-                // to at least two digits. For example, 1500 becomes 1,500 and 5 becomes 05.
+                // to at least three digits. For example, 1500 becomes 1,500 and 5 becomes 005.
                 this.rewardTxt.text = Localization.GlobalStr("MAP_REWARD") +": $" + mission.reward.ToString("00,0");
             }
             this.typeTxt.text = Localization.GlobalStr("MAP_TYPE") + ": " + mission.TypeText;
