@@ -250,8 +250,8 @@ public class AirplaneStore : MonoBehaviour {
 		this.showStatus = false;
 		Hangar.Instance.SelectAirplane();
 		canvas.SetActive(false);
-		Airplane tempAiplp = PlaneManager.Instance.GetAirplaneCompByIndex(this.selectedIndx);
-		GameEventsManager.Instance.SelectedAirplane( tempAiplp.pName );
+		Airplane airplane = PlaneManager.Instance.GetAirplaneCompByIndex(this.selectedIndx);
+		GameEventsManager.Instance.SelectedAirplane( airplane.pName );
 	}
 	
 	#endregion
@@ -314,7 +314,7 @@ public class AirplaneStore : MonoBehaviour {
 		this.backRct.width = this.backRct.height;
 		
 		this.buyBtnRect = RectUtility.PropToRect(this.buyBtnProp );
-		this.buyBtnRect.x = ((float)Screen.width * 0.5f) - (this.buyBtnRect.width * 0.5f);
+		this.buyBtnRect.x = (Screen.width * 0.5f) - (this.buyBtnRect.width * 0.5f);
 
 		select.gameObject.SetActive ( false );
 		rent.gameObject.SetActive ( false );

@@ -156,9 +156,7 @@ namespace MELVOLIO {
 				return;
 			}
 			
-			float totalWidth = 0;
-			
-			totalWidth = (itemList.Count * rtransf.GetWidth());
+			float totalWidth = itemList.Count * rtransf.GetWidth();
 			
 			contentTransf.SetWidth(totalWidth);
 			onResize.Invoke();
@@ -166,7 +164,7 @@ namespace MELVOLIO {
 
 		protected void SetupItem(int index, ItemData data, RectTransform rtransf)
 		{
-			GameObject newItem = Instantiate(itemPrefab) as GameObject;
+			GameObject newItem = Instantiate(itemPrefab);
 			LayoutListItem element = newItem.GetComponent<LayoutListItem>();
 			
 			if(element == null)
