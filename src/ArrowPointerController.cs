@@ -43,26 +43,26 @@ public class ArrowPointerController : MonoBehaviour
     {
         
         if (!this.enabled || pointToInformedTarget) return;
-        DamageReceiver c;
+        DamageReceiver closest;
         var targs = currentMission.targets;
         if (targs != null && targs.Count > 0)
         {
-            c = targs[0];
-            if (c != null)
+            closest = targs[0];
+            if (closest != null)
             {
-                target = c.gameObject.transform;
+                target = closest.gameObject.transform;
             }
             for (int i = 0; i < targs.Count; i++)
             {
-                if (c == null && targs[i] != null)
+                if (closest == null && targs[i] != null)
                 {
-                    c = targs[i];
-                    target = c.gameObject.transform;
+                    closest = targs[i];
+                    target = closest.gameObject.transform;
                 }else if(targs[i] != null && Vector3.Distance(origim.position, targs[i].transform.position) < 
-                        Vector3.Distance(origim.position, c.transform.position))
+                        Vector3.Distance(origim.position, closest.transform.position))
                 {
-                    c = targs[i];
-                    target = c.gameObject.transform;
+                    closest = targs[i];
+                    target = closest.gameObject.transform;
                 }
             }
         }

@@ -76,14 +76,14 @@ public class DetectQuality : MonoBehaviour {
 		
 		sampledFrames = new float[MAX_SAMPLES];
 
-		float count;
+		float fps;
 		for(int i=0; i < MAX_SAMPLES; i++){
 			// Yields one frame before each sample, so each reading is one frame's rate: a
 			// deltaTime of 0.04 s gives 25 FPS.
 			yield return 0;
-			count = 1.0f / Time.deltaTime;
-			sampledFrames[i] = count;
-			label = "FPS: " + count;
+			fps = 1.0f / Time.deltaTime;
+			sampledFrames[i] = fps;
+			label = "FPS: " + fps;
 		}
 
 		SetQuality(CalcMediumFPS());

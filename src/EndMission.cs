@@ -549,14 +549,14 @@ public class EndMission : MonoBehaviour {
 		
 		float lifePercent;
 		float lifeNormalized = 0;
-		int killstreak = 0;
+		int rank = 0;
 		int bonus;
-		int bonus2;
+		int killsBonus;
 		
-		bonus2 = (int)(m.KillsProp*enemiesKilledBonus);
-		totalScoreEarned += bonus2;
+		killsBonus = (int)(m.KillsProp*enemiesKilledBonus);
+		totalScoreEarned += killsBonus;
 		statsNames[0] = statsNames[0] + "  " + m.KillsBalance;
-		statsScores[0] = "$" + bonus2.ToString("N2");
+		statsScores[0] = "$" + killsBonus.ToString("N2");
 		
 		result.enemiesDestroyed = (int)(m.KillsProp*100);
 		
@@ -587,8 +587,8 @@ public class EndMission : MonoBehaviour {
 		
 		statsScores[5] = "$" + totalScoreEarned.ToString("N2");
 		
-		killstreak = (int)(m.KillsProp*3) + (int)(lifeNormalized*2) - 1;
-		badgeIndex = killstreak < 0 ? 0 : killstreak;
+		rank = (int)(m.KillsProp*3) + (int)(lifeNormalized*2) - 1;
+		badgeIndex = rank < 0 ? 0 : rank;
 	}
 }
 

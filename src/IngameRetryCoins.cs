@@ -24,8 +24,8 @@ public class IngameRetryCoins : MonoBehaviour {
         {
             if (instance == null)
             {
-                var t = Resources.Load("IngameRetryCoins") as GameObject;
-                var go = Instantiate(t) as GameObject;
+                var prefab = Resources.Load("IngameRetryCoins") as GameObject;
+                var go = Instantiate(prefab) as GameObject;
                 instance = go.GetComponent<IngameRetryCoins>();
             }
 

@@ -76,12 +76,12 @@ public class IngameTutorial : MonoBehaviour {
         if (HavePlayerFinishedTutorial() || HavePlayerSkipedTutorial()){
             return false;
         }
-        bool first=false;
+        bool anyCompleted=false;
         for (int i = 0; i < 3; i++)
         {
-            first = first || PlayerPrefs.GetInt(i + "mcomp" + 0, 0)==1;
+            anyCompleted = anyCompleted || PlayerPrefs.GetInt(i + "mcomp" + 0, 0)==1;
         }
-        return !first;
+        return !anyCompleted;
     }
 
     public static void PlayerSkipedTutorial()

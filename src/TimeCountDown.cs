@@ -65,8 +65,8 @@ public class TimeCountDown : MonoBehaviour
         // The text is created only once and reused after Reset.
         if(text == null) {
 
-            UIText btG = new UIText(UIManager.Instance.uiText, "Arimo", "Arimo_0.png");
-            text = btG.addTextInstance("0:00",0f,0f,Screen.height * .0012f, -1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
+            UIText uiText = new UIText(UIManager.Instance.uiText, "Arimo", "Arimo_0.png");
+            text = uiText.addTextInstance("0:00",0f,0f,Screen.height * .0012f, -1, Color.white, UITextAlignMode.Center, UITextVerticalAlignMode.Middle);
             text.positionFromCenter (-.1f,0f);
 
         }

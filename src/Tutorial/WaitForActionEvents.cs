@@ -64,9 +64,9 @@ namespace Tutorial
             // An out-of-range startIndex falls back to the first step; for example, startIndex 5
             // with 3 steps starts at 0.
             index = (startIndex >= events.Count || startIndex < 0) ? 0 : startIndex;
-            TutorialActionEvent currEvent2 = events[index];
-            currEvent2.gameObject.SetActive(true);
-            currEvent2.Begin();
+            TutorialActionEvent startEvent = events[index];
+            startEvent.gameObject.SetActive(true);
+            startEvent.Begin();
             onBegin.Invoke();
         }
 
