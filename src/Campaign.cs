@@ -67,8 +67,7 @@ public class Campaign : MonoBehaviour{
 		}
 		List<string> rows = Localization.Instance.GetAllFromCurrLang(tipsText);
 		rows.RemoveAt (0);
-		string[] strings = rows.ToArray();
-		return strings;
+		return rows.ToArray();
 	}
 
 	public string MissionsCompletedProportionStr(){

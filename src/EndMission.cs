@@ -328,8 +328,8 @@ public class EndMission : MonoBehaviour {
 			statsScoresInstances[i].scaleFromTo(showStatsInterval*0.8f, new Vector3(1.5f, 1.5f, 1.5f), misComp.scale, Easing.Circular.easeOut);
 			yield return new WaitForSeconds(showStatsInterval);
 			
-			textsToDeactivate.Add((UITextInstance)statsNamesInstances[i]);
-			textsToDeactivate.Add((UITextInstance)statsScoresInstances[i]);
+			textsToDeactivate.Add(statsNamesInstances[i]);
+			textsToDeactivate.Add(statsScoresInstances[i]);
 		}
 		
 		int index = statsNames.Length-1;
@@ -343,8 +343,8 @@ public class EndMission : MonoBehaviour {
 		statsScoresInstances[index].autoRefreshPositionOnScaling = false;
 		statsScoresInstances[index].scaleTo(0.5f, new Vector3(1.5f, 1.5f, 1.5f), Easing.Bounce.easeOut);
 		
-		textsToDeactivate.Add((UITextInstance)statsNamesInstances[index]);
-		textsToDeactivate.Add((UITextInstance)statsScoresInstances[index]);
+		textsToDeactivate.Add(statsNamesInstances[index]);
+		textsToDeactivate.Add(statsScoresInstances[index]);
 		
 		float yRnk = yPos[index] + 0.2f*yPos[index];
 		misComp = uiTextCentered.addTextInstance(Localization.GlobalStr("ING_RANK") + ": " + badgesNames[badgeIndex], 0, 0, txtSize);
@@ -355,7 +355,7 @@ public class EndMission : MonoBehaviour {
 		UIHorizontalLayout layout = new UIHorizontalLayout(0);
 		layout.beginUpdates();
 		for (int i = 0; i < badgesFileNames.Length; i++) {
-			UISprite badge = UIManager.Instance.uiHangarEnd.addSprite(badgesFileNames[i], (int) (0), (int) (0));
+			UISprite badge = UIManager.Instance.uiHangarEnd.addSprite(badgesFileNames[i], 0, 0);
 			badge.setSize(badgeProp, badgeProp);
 			if (i != badgeIndex) {
 				Color temp = badge.color;

@@ -207,8 +207,6 @@ public class FreeFlightManager : MonoBehaviour
             return totalRanks;
         }
 
-        float f = totalRanks;
-
         var limit = mission.topTime;
         limit = limit <= 0 ? 85f : limit;
 
@@ -218,7 +216,7 @@ public class FreeFlightManager : MonoBehaviour
 
         p *= p * p;
 
-        int rank = (int)(p * f);
+        int rank = (int)(p * totalRanks);
         Debug.Log("Prop: " + p + " Rank: " + rank);
 
         // This cap matters when topTime is zero or less: the 85 fallback can exceed the time, so

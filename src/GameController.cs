@@ -71,7 +71,7 @@ public class GameController : MonoBehaviour
     instance = this;
     waves = Player.Instance.MissionsCompleted+1;
 
-    GameObject window = Instantiate(spcmWindPref)as GameObject; 
+    GameObject window = Instantiate(spcmWindPref);
     adWindow = window.GetComponent<AdMessage>();
   }
 

@@ -25,7 +25,7 @@ public class IngameRetryCoins : MonoBehaviour {
             if (instance == null)
             {
                 var prefab = Resources.Load("IngameRetryCoins") as GameObject;
-                var go = Instantiate(prefab) as GameObject;
+                var go = Instantiate(prefab);
                 instance = go.GetComponent<IngameRetryCoins>();
             }
 
@@ -37,7 +37,7 @@ public class IngameRetryCoins : MonoBehaviour {
 
     public void Setup()
     {
-        GameObject cm = Instantiate(coinsManagerPref) as GameObject;
+        GameObject cm = Instantiate(coinsManagerPref);
         coinsManager = cm.GetComponent<CoinsManager>();
 
         RectTransform rt = coinsManager.GetComponent<RectTransform>();

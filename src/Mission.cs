@@ -92,8 +92,7 @@ public class Mission : MonoBehaviour {
             // 0.75.
             if (enemiesKilled == 0 || totalEnemies == 0)
                 return 0;
-            float prop = enemiesKilled/totalEnemies;
-            return prop;
+            return enemiesKilled/totalEnemies;
         }
     }
     // stage vars

@@ -102,7 +102,7 @@ public class Radar : MonoBehaviour {
 		currentRadarZoom = radarZoom;
 
 		// Setup Radar dimensions
-		_radarWidth = (int)((float)Screen.width * radarSize);
+		_radarWidth = (int)(Screen.width * radarSize);
 		_radarHeight = _radarWidth;
 
 		// Radar centering
@@ -189,7 +189,7 @@ public class Radar : MonoBehaviour {
 		z *= currentRadarZoom;
 
 		// Inbounds check
-		if (distance <= (double)(_radarWidth-2) * 0.5 / currentRadarZoom) {
+		if (distance <= (_radarWidth-2) * 0.5 / currentRadarZoom) {
 			// Store the current matrix
 			Matrix4x4 matrix = GUI.matrix;
 			

@@ -18,8 +18,8 @@ public class ResizeCam : MonoBehaviour {
 		Rect newRect;
 		float yRatio, xRatio;
 
-		float height = (float)Screen.height;
-		float width = (float)Screen.width;
+		float height = Screen.height;
+		float width = Screen.width;
 
 		yRatio = height / 768;
 		xRatio = width / 1024;
