@@ -328,8 +328,8 @@ public class EndMission : MonoBehaviour {
 			statsScoresInstances[i].scaleFromTo(showStatsInterval*0.8f, new Vector3(1.5f, 1.5f, 1.5f), misComp.scale, Easing.Circular.easeOut);
 			yield return new WaitForSeconds(showStatsInterval);
 			
-			textsToDeactivate.Add((UITextInstance)statsNamesInstances[i]);
-			textsToDeactivate.Add((UITextInstance)statsScoresInstances[i]);
+			textsToDeactivate.Add(statsNamesInstances[i]);
+			textsToDeactivate.Add(statsScoresInstances[i]);
 		}
 		
 		int index = statsNames.Length-1;
@@ -343,8 +343,8 @@ public class EndMission : MonoBehaviour {
 		statsScoresInstances[index].autoRefreshPositionOnScaling = false;
 		statsScoresInstances[index].scaleTo(0.5f, new Vector3(1.5f, 1.5f, 1.5f), Easing.Bounce.easeOut);
 		
-		textsToDeactivate.Add((UITextInstance)statsNamesInstances[index]);
-		textsToDeactivate.Add((UITextInstance)statsScoresInstances[index]);
+		textsToDeactivate.Add(statsNamesInstances[index]);
+		textsToDeactivate.Add(statsScoresInstances[index]);
 		
 		float yRnk = yPos[index] + 0.2f*yPos[index];
 		misComp = uiTextCentered.addTextInstance(Localization.GlobalStr("ING_RANK") + ": " + badgesNames[badgeIndex], 0, 0, txtSize);
@@ -355,7 +355,7 @@ public class EndMission : MonoBehaviour {
 		UIHorizontalLayout layout = new UIHorizontalLayout(0);
 		layout.beginUpdates();
 		for (int i = 0; i < badgesFileNames.Length; i++) {
-			UISprite badge = UIManager.Instance.uiHangarEnd.addSprite(badgesFileNames[i], (int) (0), (int) (0));
+			UISprite badge = UIManager.Instance.uiHangarEnd.addSprite(badgesFileNames[i], 0, 0);
 			badge.setSize(badgeProp, badgeProp);
 			if (i != badgeIndex) {
 				Color temp = badge.color;
@@ -549,14 +549,14 @@ public class EndMission : MonoBehaviour {
 		
 		float lifePercent;
 		float lifeNormalized = 0;
-		int killstreak = 0;
+		int rank = 0;
 		int bonus;
-		int bonus2;
+		int killsBonus;
 		
-		bonus2 = (int)(m.KillsProp*enemiesKilledBonus);
-		totalScoreEarned += bonus2;
+		killsBonus = (int)(m.KillsProp*enemiesKilledBonus);
+		totalScoreEarned += killsBonus;
 		statsNames[0] = statsNames[0] + "  " + m.KillsBalance;
-		statsScores[0] = "$" + bonus2.ToString("N2");
+		statsScores[0] = "$" + killsBonus.ToString("N2");
 		
 		result.enemiesDestroyed = (int)(m.KillsProp*100);
 		
@@ -587,8 +587,8 @@ public class EndMission : MonoBehaviour {
 		
 		statsScores[5] = "$" + totalScoreEarned.ToString("N2");
 		
-		killstreak = (int)(m.KillsProp*3) + (int)(lifeNormalized*2) - 1;
-		badgeIndex = killstreak < 0 ? 0 : killstreak;
+		rank = (int)(m.KillsProp*3) + (int)(lifeNormalized*2) - 1;
+		badgeIndex = rank < 0 ? 0 : rank;
 	}
 }
 
